@@ -1,0 +1,6 @@
+/// <summary>
+/// Abstract shared base for the garden offers. Only its subclasses are created.
+/// </summary>
+public abstract class CatGardenPromoOffer : CatPromoOffer
+{
+}
