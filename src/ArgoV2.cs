@@ -96,7 +96,7 @@ public class ArgoV2 : MonoBehaviour
             // Once the init is complete, we can now log a player (assuming his provider have been set and the token is correct)
             m_argo.Login(ArgoAuthFacade.Providers.facebook, m_accessToken, (lStatus) =>
             {
-                if (lStatus == ArgoAuthFacade.LoginStatus.Ok)
+                if (lStatus == ArgoAuthFacade.LoginStatus.Success)
                 {
                     Debug.Log("Login successful");
                 }

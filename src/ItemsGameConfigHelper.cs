@@ -32,10 +32,10 @@ public class ItemsGameConfigHelper : AbstractGameConfigHelper
 
 
     /// <summary>
-    /// Left empty, so nothing is written to disk by this helper.
+    /// Writes the downloaded catalogue to items.json under the data path.
     /// </summary>
     protected override void SaveDataToDisk(string a_data)
     {
-
+        System.IO.File.WriteAllText(System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, FilePath() + "." + FileExtension()), a_data);
     }
 }

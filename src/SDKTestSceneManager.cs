@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using PriraRen.Skeleton.Purchasing;
-using PriraRen.Skeleton.Ads;
-using Fyber;
 using Firebase.Analytics;
 using PriraRen.Skeleton.Analytics.Managers;
 using PriraRen.Skeleton.Analytics;

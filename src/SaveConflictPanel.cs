@@ -23,6 +23,13 @@ public class SaveConflictPanel : PanelBase
     {
         base.Init(a_uiManager);
         m_messageManager.Subscribe(UIMessages.LOAD_CONFLICT_DATA, OnLoadConflictData);
+        ArgoManager.RegisterOnUserSyncRequiredCallback(OnUserSyncRequired);
+    }
+
+    private void OnUserSyncRequired()
+    {
+        m_messageManager.Send(UIMessages.LOAD_CONFLICT_DATA, ArgoManager.Instance.CurrentUser.gameData, ArgoManager.Instance.CloudUser.gameData);
+        m_uiManager.UIMessageManager.Send(UIMessages.UI_OPEN_PANEL, UIPanelNames.SAVE_CONFLICT);
     }
 
     /// <summary>

@@ -4,7 +4,6 @@ using DalmeTor.StartUp;
 using PriraRen.Skeleton;
 using PriraRen.Skeleton.Analytics;
 using PriraRen.Skeleton.Argo;
-using PriraRen.UI.BootLoader;
 using UnityEngine;
 
 namespace IxvoVia.PlayerRewards

@@ -37,7 +37,7 @@ namespace PriraRen.ArgoConfig
             
             if (GCGameConfigManagerBase.Instance != null && GCGameConfigManagerBase.Instance.GameItemConfig != null && GCGameConfigManagerBase.Instance.GameItemConfig.GetData() != null)
             {
-                a_user.gameData.m_itemsData = GCGameConfigManagerBase.Instance.GameItemConfig.GetData().Clone();
+                a_user.gameData.m_itemsData = GCGameConfigManagerBase.Instance.GameItemConfig.GetData().Clone<UserItemsData>();
             }
             else
             {
@@ -87,7 +87,7 @@ namespace PriraRen.ArgoConfig
             
             if (GCGameConfigManagerBase.Instance != null && GCGameConfigManagerBase.Instance.GameItemConfig != null)
             {
-                GCGameConfigManagerBase.Instance.GameItemConfig.SetData(a_user.gameData.m_itemsData.Clone());
+                GCGameConfigManagerBase.Instance.GameItemConfig.SetData(a_user.gameData.m_itemsData.Clone<UserItemsData>());
                 GCGameConfigManagerBase.Instance.GameItemConfig.Save(false);
             }
             else

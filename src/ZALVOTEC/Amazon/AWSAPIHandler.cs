@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ZALVOTEC.Security;
 using Amazon.Runtime;
 using ZALVOTEC.Utils.Debugging;
 using UnityEngine.Networking;

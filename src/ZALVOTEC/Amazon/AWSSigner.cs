@@ -206,9 +206,7 @@ public class AWSSigner
 
 			// order alphabetically
 			List<string> keys = query.Keys.ToList();
-			// Ordinal order is needed; the default string sort is culture aware and may order keys
-			// differently from the server.
-			keys.Sort();
+			keys.Sort(StringComparer.Ordinal);
 
 			// copy dictionary in alphabetical order, url encode each query string value
 			Dictionary<string, string> orderAlphabetically = new Dictionary<string, string> ();

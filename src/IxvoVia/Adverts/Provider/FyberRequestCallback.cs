@@ -67,7 +67,8 @@ namespace IxvoVia.Adverts.Provider
         /// <see cref="RequestCallback.OnRequestError"/>
         public void OnRequestError(RequestError a_error)
         {
-            // Unlike OnAdNotAvailable, this path leaves the pending request in the cache.
+            // As in OnAdNotAvailable, clearing the pending entry lets a later call start a fresh request.
+            m_provider.ClearCachedAdRequest(m_abstractAdvertRequest.AdvertType, m_abstractAdvertRequest.AdvertTag);
             if (m_failCallback != null)
             {
                 m_failCallback(AdvertEventEnum.REQUEST_FAILURE);

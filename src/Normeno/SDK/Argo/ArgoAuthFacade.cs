@@ -1,5 +1,6 @@
 using System;
 using ZALVOTEC.Utils.Debugging;
+using ZALVOTEC.Models;
 using Normeno.SDK.Argo.Execute;
 using Normeno.SDK.Argo.Models;
 using Normeno.SDK.Argo.Unity;

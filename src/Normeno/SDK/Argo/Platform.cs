@@ -132,7 +132,7 @@ namespace Normeno.SDK.Argo
             if (! string.IsNullOrEmpty(getV2CachedCognito()))
             {
                 Logger.Warning("Platform (Init)", "CognitoId: " + getV2CachedCognito(), Logger.LogLevel.INTERNAL);
-                if (!wipeCognitoCache && cache.Get<string>(ArgoCache.KEYS.userToken) == null)
+                if (!wipeCognitoCache && cache.Get(ArgoCache.KEYS.userToken) == null)
                 {
                     cachedCognitoId = getV2CachedCognito();
                     // The old id has already been captured above, so wiping the Cognito cache here

@@ -396,6 +396,13 @@ namespace PriraRen.Skeleton.Argo
 
         public void GetFromS3(string a_path, string a_fileName, string a_fileExtension, Action<string> a_onSuccess = null, Action<HTTPResponse> a_onFailure = null)
         {
+            m_argo.GetFromS3(a_path, a_fileName, a_fileExtension, a_onSuccess, (a_error) =>
+            {
+                if (a_onFailure != null)
+                {
+                    a_onFailure(new HTTPResponse { body = a_error });
+                }
+            });
         }
 
         /// <summary>
@@ -528,6 +535,7 @@ namespace PriraRen.Skeleton.Argo
 
         public void LogOut()
         {
+            m_argo.Logout(ArgoAuthFacade.Providers.facebook, () => m_currentProviders.Remove(ArgoAuthFacade.Providers.facebook));
         }
 
         private void LoadState()

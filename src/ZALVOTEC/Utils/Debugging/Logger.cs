@@ -16,7 +16,8 @@ namespace ZALVOTEC.Utils.Debugging {
 			FLOW,
 			VERBOSE,
 			INTERNAL_FLOW,
-			INTERNAL
+			INTERNAL,
+			ALL
 		}
 
 		// should be accessible in all files using Logger

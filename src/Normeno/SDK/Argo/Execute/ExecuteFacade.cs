@@ -6,7 +6,6 @@ using Normeno.SDK.Argo;
 using Normeno.SDK.Argo.Models;
 using Normeno.SDK.Argo.Unity;
 using UnityEngine;
-using ZALVOTEC.Utils.Patterns;
 using ZALVOTEC.Utils.Debugging;
 using ZALVOTEC.Models;
 using Logger = ZALVOTEC.Utils.Debugging.Logger;

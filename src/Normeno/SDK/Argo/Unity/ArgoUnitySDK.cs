@@ -329,7 +329,7 @@ namespace Normeno.SDK.Argo.Unity
         /// each end. Every dot is removed from the extension, so "tar.gz" becomes "targz". Example:
         /// "/configs/", "levels", ".json" gives "configs/levels.json".
         /// </summary>
-        private void GetFromS3( string path, string fileName, string fileExtension, Action<string> a_onSuccess = null, Action<string> a_onFailure = null )
+        public void GetFromS3( string path, string fileName, string fileExtension, Action<string> a_onSuccess = null, Action<string> a_onFailure = null )
         {
             // Remove slashes at start and end if any
             path = (path[0] == '/') ? path.Substring(1) : path;
@@ -528,14 +528,13 @@ namespace Normeno.SDK.Argo.Unity
             {
                 // "{{{0}}}" escapes the outer braces, so index 2 appends the literal text "{2}".
                 l_paramsTemplate += String.Format("{{{0}}}", l_paramIndex);
-                l_paramValues[l_paramIndex] = String.Format("{0}={1}{2}", kvp.Key, kvp.Value , l_paramIndex != l_urlParams.Count-1 ? "&" : String.Empty);
+                l_paramValues[l_paramIndex] = String.Format("{0}={1}{2}", kvp.Key, WWW.EscapeURL(kvp.Value) , l_paramIndex != l_urlParams.Count-1 ? "&" : String.Empty);
                 l_paramIndex++;
             }
 
-            // The whole query string, separators included, goes through EscapeURL, so '=' and '&'
-            // reach the page percent-encoded along with the values. m_config and m_platform must
-            // both be set.
-            return String.Format("{0}?{1}", m_config.newsletterUrl, WWW.EscapeURL(String.Format(l_paramsTemplate, l_paramValues )));
+            // Only the values are escaped, so '=' and '&' still separate the parameters.
+            // m_config and m_platform must both be set.
+            return String.Format("{0}?{1}", m_config.newsletterUrl, String.Format(l_paramsTemplate, l_paramValues ));
         }
 
         /// <summary>

@@ -1,0 +1,7 @@
+/// <summary>
+/// The Easter offer, shown with the Easter layout.
+/// </summary>
+[System.Serializable]
+public class EasterSeasonalPromoOffer : SeasonalPromoOffer
+{
+}

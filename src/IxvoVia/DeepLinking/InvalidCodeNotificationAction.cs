@@ -1,0 +1,28 @@
+using UnityEngine;
+
+namespace IxvoVia.DeepLinking
+{
+    /// <summary>
+    /// Takes every notification whose key no action knows, and reports its code as invalid.
+    /// </summary>
+    public class InvalidCodeNotificationAction : AbstractNotificationAction
+    {
+        protected NotificationActionManager m_notificationActionManager;
+
+        public override void Init(NotificationActionManager a_notificationActionManager)
+        {
+            m_notificationActionManager = a_notificationActionManager;
+        }
+
+        public override string ActionName()
+        {
+            return "invalid";
+        }
+
+        public override NotificationActionState HandleEventAction(string a_value, params object[] a_data)
+        {
+            Debug.LogWarning("InvalidCodeNotificationAction: invalid code \"" + a_value + "\"");
+            return NotificationActionState.DISCARD;
+        }
+    }
+}

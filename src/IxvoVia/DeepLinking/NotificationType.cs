@@ -1,0 +1,8 @@
+namespace IxvoVia.DeepLinking
+{
+    public enum NotificationType
+    {
+        DYNAMIC_LINK,
+        PUSH_NOTIFICATION
+    }
+}

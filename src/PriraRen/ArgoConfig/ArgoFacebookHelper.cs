@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace PriraRen.ArgoConfig
+{
+    /// <summary>
+    /// Passes Facebook session tokens on to Argo.
+    /// </summary>
+    public class ArgoFacebookHelper : MonoBehaviour
+    {
+        [SerializeField]
+        private FacebookManager m_facebookManager;
+
+        /// <summary>
+        /// Every later login's token reaches a_onAuth; a session token held already is passed at once.
+        /// </summary>
+        public void RegisterWithFacebook(UnityAction<string> a_onAuth)
+        {
+            m_facebookManager.AddAuthListener(a_onAuth);
+
+            if (FacebookManager.HasValidSessionToken)
+            {
+                a_onAuth(FacebookManager.SessionToken);
+            }
+        }
+    }
+}

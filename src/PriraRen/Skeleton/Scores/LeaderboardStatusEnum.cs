@@ -1,0 +1,10 @@
+namespace PriraRen.Skeleton.Scores
+{
+    public enum LeaderboardStatusEnum
+    {
+        UNINITIALISED,
+        LOADING,
+        COMPLETE,
+        FAILED
+    }
+}

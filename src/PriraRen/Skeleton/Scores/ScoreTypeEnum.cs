@@ -1,0 +1,8 @@
+namespace PriraRen.Skeleton.Scores
+{
+    public enum ScoreTypeEnum
+    {
+        WEEKLY,
+        FRIENDS
+    }
+}
