@@ -12,8 +12,15 @@ namespace Game.Tests
 	/// </summary>
 	public static class Isolated
 	{
+		private static readonly Lazy<int> s_serverPort = new Lazy<int>(() => new ArgoServer.BackendServer().Start(0));
+
+		/// <summary>
+		/// Every isolated run shares one backend stand-in (Play.ServerPort), so a second run with the
+		/// same data path meets its player again.
+		/// </summary>
 		public static void Run(Type a_type, string a_method)
 		{
+			AppContext.SetData(Play.ServerPortKey, s_serverPort.Value);
 			string dir = Path.GetDirectoryName(typeof(Isolated).Assembly.Location);
 			Context context = new Context(dir);
 			Assembly tests = context.LoadFromAssemblyPath(typeof(Isolated).Assembly.Location);
