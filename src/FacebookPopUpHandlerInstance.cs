@@ -28,6 +28,7 @@ public class FacebookPopUpHandlerInstance : AbstractPopUpHandlerInstance
     {
         FacebookManager.OnLoginSuccess += OnLoginSuccess;
         FacebookManager.OnLoginFail += OnLoginFail;
+        FacebookManager.OnLoginCancel += OnLoginFail;
         FacebookManager.OnLogoutRequested += OnLogoutRequested;
         FacebookManager.OnLogoutSuccess += OnLogoutSuccess;
         FacebookManager.OnNoInternetAvailable += OnNoInternetAvailable;

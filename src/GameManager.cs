@@ -1,3 +1,5 @@
+using PriraRen.Skeleton.Scores.Abstract;
+using PriraRen.Skeleton.Scores.Providers;
 using ScriptableObjects;
 using UnityEngine;
 
@@ -18,9 +20,17 @@ public class GameManager : MonoBehaviour
 	public GameConfigData GameConfig { get { return ConfigManager.GameConfigData; } }
 	public GatchaManager GatchaManager { get { return m_gatchaManager; } }
 	public UIManager UIManager { get { return UIManager.Instance; } }
+	public AbstractScoreProvider ScoreProvider { get; private set; }
 
 	private void Awake()
 	{
 		Instance = this;
+	}
+
+	// In Start, once ArgoManager's Awake has set its Instance; the boards load when Facebook is linked.
+	private void Start()
+	{
+		ScoreProvider = new AppScoreProvider();
+		ScoreProvider.Init();
 	}
 }

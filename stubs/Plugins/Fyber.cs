@@ -1,4 +1,4 @@
-// Stands in for the Fyber ad plug-in (FyberPlugin): requests answer an available ad of their format; a started ad runs to a finished close.
+// Stands in for the Fyber ad plug-in (FyberPlugin): requests answer an available ad of their format; a started ad runs to a finished close (a test may have it closed early).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -189,7 +189,9 @@ namespace FyberPlugin
 			if (m_callback == null)
 				return;
 			m_callback.OnAdStarted(this);
-			m_callback.OnAdFinished(new AdResult(AdFormat, AdStatus.OK, "CLOSE_FINISHED"));
+			bool early = FyberStandIn.s_closeNextEarly;
+			FyberStandIn.s_closeNextEarly = false;
+			m_callback.OnAdFinished(new AdResult(AdFormat, AdStatus.OK, early ? "CLOSE_ABORTED" : "CLOSE_FINISHED"));
 		}
 	}
 
@@ -242,6 +244,14 @@ namespace FyberPlugin
 			m_destroyed = true;
 			Debug.Log("Fyber: banner for placement " + m_placementId + " destroyed");
 		}
+	}
+
+	/// Stand-in only: lets a test have the user close the next shown ad before its end.
+	public static class FyberStandIn
+	{
+		internal static bool s_closeNextEarly;
+
+		public static void CloseNextAdEarly() { s_closeNextEarly = true; }
 	}
 
 	public class AdResult
