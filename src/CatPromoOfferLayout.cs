@@ -25,16 +25,9 @@ public class CatPromoOfferLayout : MonoBehaviour
         return GetBundledAmount<LegendaryCatTreatItem>(a_offerItem);
     }
 
-    /// <summary>
-    /// Sums the values of the offer item's bundled items of kind T.
-    /// </summary>
     private int GetBundledAmount<T>(GCGameItemBase a_offerItem) where T : GCConsumableGameItem
     {
         int amount = 0;
-        if (a_offerItem.BundleItemsData == null)
-        {
-            return amount;
-        }
         foreach (GCGameItemBase.BundledItemData bundledItem in a_offerItem.BundleItemsData)
         {
             T itemData = GameManager.Instance.GameItemConfig.GetItemData(bundledItem.ItemID) as T;

@@ -8,11 +8,8 @@ public class DataFactory<T> where T : new()
 {
     private string m_name;
 
-    public T Data { get; private set; }
+    public T Data { get; set; }
 
-    /// <summary>
-    /// Loads the file named a_name, or starts with a new T when there is none.
-    /// </summary>
     public DataFactory(string a_name)
     {
         m_name = a_name;
@@ -27,9 +24,6 @@ public class DataFactory<T> where T : new()
         }
     }
 
-    /// <summary>
-    /// Writes Data; a_notifyListeners raises the on-save listeners of DataFactoryEventHelper.
-    /// </summary>
     public void Save(bool a_notifyListeners)
     {
         File.WriteAllText(FilePath(), JsonUtility.ToJson(Data));
@@ -39,9 +33,6 @@ public class DataFactory<T> where T : new()
         }
     }
 
-    /// <summary>
-    /// Replaces Data with a_data and writes it under a_name, which this factory uses from then on.
-    /// </summary>
     public void Save(string a_name, T a_data, bool a_notifyListeners)
     {
         m_name = a_name;

@@ -7,10 +7,7 @@ public static class DateManager
 {
     private static readonly DateTime s_unixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-    public static DateTime Now
-    {
-        get { return DateTime.Now; }
-    }
+    public static DateTime Now { get { return DateTime.Now; } }
 
     /// <summary>
     /// Unspecified times count as local, as in DateTime.ToUniversalTime.

@@ -22,15 +22,13 @@ public class GameItemsConfig
 	// The catalogue ItemsGameConfigHelper downloads is saved here; the shipped one is the fallback.
 	private const string DOWNLOADED_CATALOGUE_FILE = "items.json";
 	private const string SHIPPED_CATALOGUE_NAME = "items_v1";
-	private const string USER_ITEMS_DATA_NAME = "UserItemsData";
 
 	public event Action OnIAPProductDataReceived;
 
 	private GameItemData m_gameItemData;
 	private Dictionary<string, GCGameItemBase> m_itemsByID = new Dictionary<string, GCGameItemBase>();
 	private StaticItemData m_staticItemData;
-	private DataFactory<UserItemsData> m_userItemsDataFactory;
-	private UserItemsData m_userItemsData;
+	private DataFactory<UserItemsData> m_userItemsDataFactory = new DataFactory<UserItemsData>("UserItemsData");
 	private IAPManager m_iapManager = new IAPManager();
 
 	public StaticItemData StaticItemData { get { return m_staticItemData; } }
@@ -46,8 +44,6 @@ public class GameItemsConfig
 				m_itemsByID[item.ID] = item;
 			}
 		}
-
-		m_userItemsDataFactory = new DataFactory<UserItemsData>(USER_ITEMS_DATA_NAME);
 		SetData(m_userItemsDataFactory.Data);
 		InitialiseStore();
 	}
@@ -104,18 +100,18 @@ public class GameItemsConfig
 
 	public UserItemsData GetData()
 	{
-		return m_userItemsData;
+		return m_userItemsDataFactory.Data;
 	}
 
 	public void SetData(UserItemsData a_userItemsData)
 	{
-		m_userItemsData = a_userItemsData;
-		m_userItemsData.Init(m_staticItemData);
+		m_userItemsDataFactory.Data = a_userItemsData;
+		a_userItemsData.Init(m_staticItemData);
 	}
 
 	public void Save(bool a_notifyListeners)
 	{
-		m_userItemsDataFactory.Save(USER_ITEMS_DATA_NAME, m_userItemsData, a_notifyListeners);
+		m_userItemsDataFactory.Save(a_notifyListeners);
 	}
 
 	public string GetIAPProductPriceString(GCGameItemBase a_item)
@@ -129,41 +125,31 @@ public class GameItemsConfig
 	/// </summary>
 	public void PurchaseItem(GCGameItemBase a_item, Action<bool> a_onComplete, int a_quantity = 1)
 	{
-		switch (a_item.CurrencyType)
+		if (a_item.CurrencyType == CurrencyType.REAL_MONEY)
 		{
-			case CurrencyType.SOFT_CURRENCY:
-				if (!m_userItemsData.TryToPurchaseItemWithSoftCurrency(a_item, a_quantity))
+			m_iapManager.Purchase(a_item.IAPProductID, (string a_receipt) =>
+			{
+				ArgoManager.Instance.ValidatePurchase(a_receipt, (string a_response) =>
 				{
+					GrantItem(a_item, 1);
+					a_onComplete(true);
+				}, a_response =>
+				{
+					Debug.LogWarning("PurchaseItem() : receipt for '" + a_item.ID + "' not validated");
 					a_onComplete(false);
-					return;
-				}
-				GrantItem(a_item, a_quantity);
-				a_onComplete(true);
-				break;
-			case CurrencyType.REAL_MONEY:
-				m_iapManager.Purchase(a_item.IAPProductID, (string a_receipt) =>
-				{
-					ArgoManager.Instance.ValidatePurchase(a_receipt, (string a_response) =>
-					{
-						GrantItem(a_item, 1);
-						a_onComplete(true);
-					}, a_response =>
-					{
-						Debug.LogWarning("PurchaseItem() : receipt for '" + a_item.ID + "' not validated");
-						a_onComplete(false);
-					});
-				}, () => a_onComplete(false));
-				break;
-			default:
-				GrantItem(a_item, a_quantity);
-				a_onComplete(true);
-				break;
+				});
+			}, () => a_onComplete(false));
+			return;
 		}
+		if (a_item.CurrencyType == CurrencyType.SOFT_CURRENCY && !GetData().TryToPurchaseItemWithSoftCurrency(a_item, a_quantity))
+		{
+			a_onComplete(false);
+			return;
+		}
+		GrantItem(a_item, a_quantity);
+		a_onComplete(true);
 	}
 
-	/// <summary>
-	/// Gives the item and each of its bundled items to the player, and saves.
-	/// </summary>
 	public void GrantItem(GCGameItemBase a_item, int a_quantity)
 	{
 		GiveItem(a_item, a_quantity);
@@ -174,11 +160,11 @@ public class GameItemsConfig
 	{
 		if (a_item is GCConsumableGameItem)
 		{
-			m_userItemsData.AddConsumableItemAsCurrency((GCConsumableGameItem)a_item, a_quantity);
+			GetData().AddConsumableItemAsCurrency((GCConsumableGameItem)a_item, a_quantity);
 		}
 		else if (a_item is GCNonConsumableGameItem)
 		{
-			m_userItemsData.MarkItemAsOwned((GCNonConsumableGameItem)a_item);
+			GetData().MarkItemAsOwned((GCNonConsumableGameItem)a_item);
 		}
 
 		for (int i = 0; i < a_quantity; i++)

@@ -1,4 +1,3 @@
-using PriraRen.Skeleton.Scores.Abstract;
 using PriraRen.Skeleton.Scores.Providers;
 using ScriptableObjects;
 using UnityEngine;
@@ -20,7 +19,6 @@ public class GameManager : MonoBehaviour
 	public GameConfigData GameConfig { get { return ConfigManager.GameConfigData; } }
 	public GatchaManager GatchaManager { get { return m_gatchaManager; } }
 	public UIManager UIManager { get { return UIManager.Instance; } }
-	public AbstractScoreProvider ScoreProvider { get; private set; }
 
 	private void Awake()
 	{
@@ -30,7 +28,6 @@ public class GameManager : MonoBehaviour
 	// In Start, once ArgoManager's Awake has set its Instance; the boards load when Facebook is linked.
 	private void Start()
 	{
-		ScoreProvider = new AppScoreProvider();
-		ScoreProvider.Init();
+		new AppScoreProvider().Init();
 	}
 }

@@ -23,9 +23,6 @@ public class GatchaManager
 			}
 		}
 
-		if (a_onComplete != null)
-		{
-			a_onComplete();
-		}
+		a_onComplete();
 	}
 }

@@ -6,32 +6,27 @@ using UnityEngine;
 /// </summary>
 public class MissionsManager
 {
-	private const string MISSIONS_DATA_NAME = "UserMissionsData";
-
-	private DataFactory<UserMissionsData> m_missionsDataFactory;
-	private UserMissionsData m_missionsData;
+	private DataFactory<UserMissionsData> m_missionsDataFactory = new DataFactory<UserMissionsData>("UserMissionsData");
 	private UserMissionsData.MissionData m_dailyQuestConfig;
 
 	public MissionsManager(UserMissionsData.MissionData a_dailyQuestConfig)
 	{
 		m_dailyQuestConfig = a_dailyQuestConfig;
-		m_missionsDataFactory = new DataFactory<UserMissionsData>(MISSIONS_DATA_NAME);
-		m_missionsData = m_missionsDataFactory.Data;
 	}
 
 	public UserMissionsData GetData()
 	{
-		return m_missionsData;
+		return m_missionsDataFactory.Data;
 	}
 
 	public void SetData(UserMissionsData a_missionsData)
 	{
-		m_missionsData = a_missionsData;
+		m_missionsDataFactory.Data = a_missionsData;
 	}
 
 	public void Save(bool a_notifyListeners)
 	{
-		m_missionsDataFactory.Save(MISSIONS_DATA_NAME, m_missionsData, a_notifyListeners);
+		m_missionsDataFactory.Save(a_notifyListeners);
 	}
 
 	/// <summary>
@@ -40,7 +35,7 @@ public class MissionsManager
 	/// </summary>
 	public UserMissionsData.MissionData GetDailyQuestMissionData()
 	{
-		UserMissionsData.MissionData missionData = m_missionsData.m_dailyQuestMissionData;
+		UserMissionsData.MissionData missionData = GetData().m_dailyQuestMissionData;
 		if (missionData != null && !string.IsNullOrEmpty(missionData.m_missionID)
 			&& new DateTime(missionData.m_issuedTime).Date == DateManager.Now.Date)
 		{
@@ -55,17 +50,14 @@ public class MissionsManager
 		missionData.m_progress = 0;
 		missionData.m_dispatched = false;
 		missionData.m_issuedTime = DateManager.Now.Ticks;
-		m_missionsData.m_dailyQuestMissionData = missionData;
+		GetData().m_dailyQuestMissionData = missionData;
 		Save(true);
 		return missionData;
 	}
 
-	/// <summary>
-	/// The next quest unlocks at the first midnight after the current one was dispatched.
-	/// </summary>
 	public DateTime GetNextDailyQuestUnlockTime()
 	{
-		return new DateTime(m_missionsData.m_dailyQuestMissionData.m_dispatchedTime).Date.AddDays(1);
+		return new DateTime(GetData().m_dailyQuestMissionData.m_dispatchedTime).Date.AddDays(1);
 	}
 
 	public void MarkDailyQuestMissionAsDispatched()

@@ -8,8 +8,5 @@ public class ProjectConfig : ScriptableObject
     [SerializeField]
     private int m_iOSAppID;
 
-    public int IOSAppID
-    {
-        get { return m_iOSAppID; }
-    }
+    public int IOSAppID { get { return m_iOSAppID; } }
 }

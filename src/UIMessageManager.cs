@@ -19,7 +19,7 @@ public class UIMessageManager
     public void Send(UIMessages a_message, params object[] a_data)
     {
         UIMessageHandler handlers;
-        if (m_handlers.TryGetValue(a_message, out handlers) && handlers != null)
+        if (m_handlers.TryGetValue(a_message, out handlers))
         {
             handlers(a_data);
         }

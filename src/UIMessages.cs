@@ -1,6 +1,3 @@
-/// <summary>
-/// The messages sent through the UIMessageManager.
-/// </summary>
 public enum UIMessages
 {
     UI_OPEN_PANEL,

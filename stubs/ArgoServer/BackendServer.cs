@@ -22,7 +22,7 @@ namespace ArgoServer
 {
 	public class BackendServer
 	{
-		public const string BootHost = "argo-bootfile-cdn.game.example";
+		const string BootHost = "argo-bootfile-cdn.game.example";
 
 		class User
 		{

@@ -16,7 +16,7 @@ namespace Amazon
 
 		RegionEndpoint(string systemName) { SystemName = systemName; }
 
-		public string SystemName { get; private set; }
+		internal string SystemName { get; private set; }
 
 		public static RegionEndpoint GetBySystemName(string systemName)
 		{

@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Threading;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -44,23 +45,20 @@ namespace Facebook.Unity
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions, Action<ILoginResult> callback)
 		{
-			if (!IsInitialized)
-				throw new InvalidOperationException("FB.Init() has not been called");
 			// The login dialog covers the game while it is open.
 			if (s_onHideUnity != null)
 				s_onHideUnity(false);
-			LoginResult result = FacebookStandIn.TakeNextLogin();
+			LoginResult result = Interlocked.Exchange(ref FacebookStandIn.s_nextLogin, null);
 			if (result == null && Application.internetReachability == NetworkReachability.NotReachable)
 				result = new LoginResult { Error = "The Internet connection appears to be offline." };
 			if (result == null)
 			{
-				string token = FacebookStandIn.TakeNextToken() ?? "EAA" + Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N");
+				string token = Interlocked.Exchange(ref FacebookStandIn.s_nextToken, null) ?? "EAA" + Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N");
 				result = new LoginResult { AccessToken = new AccessToken(token) };
 				result.RawResult = new JsonObject
 				{
 					["access_token"] = token,
-					["granted_permissions"] = new JsonArray(permissions.Select(p => (JsonNode)p).ToArray()),
-					["callback_id"] = "1"
+					["granted_permissions"] = new JsonArray(permissions.Select(p => (JsonNode)p).ToArray())
 				}.ToJsonString();
 				AccessToken.CurrentAccessToken = result.AccessToken;
 			}
@@ -79,8 +77,8 @@ namespace Facebook.Unity
 	/// Stand-in only: lets a test choose what the next login answers.
 	public static class FacebookStandIn
 	{
-		static LoginResult s_nextLogin;
-		static string s_nextToken;
+		internal static LoginResult s_nextLogin;
+		internal static string s_nextToken;
 
 		public static void FailNextLogin(string error)
 		{
@@ -96,20 +94,6 @@ namespace Facebook.Unity
 		public static void UseTokenOnNextLogin(string tokenString)
 		{
 			s_nextToken = tokenString;
-		}
-
-		internal static LoginResult TakeNextLogin()
-		{
-			LoginResult next = s_nextLogin;
-			s_nextLogin = null;
-			return next;
-		}
-
-		internal static string TakeNextToken()
-		{
-			string next = s_nextToken;
-			s_nextToken = null;
-			return next;
 		}
 	}
 

@@ -1,6 +1,7 @@
 // Stands in for the Fyber ad plug-in (FyberPlugin): requests answer an available ad of their format; a started ad runs to a finished close (a test may have it closed early).
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using UnityEngine;
 
 namespace FyberPlugin
@@ -189,8 +190,7 @@ namespace FyberPlugin
 			if (m_callback == null)
 				return;
 			m_callback.OnAdStarted(this);
-			bool early = FyberStandIn.s_closeNextEarly;
-			FyberStandIn.s_closeNextEarly = false;
+			bool early = Interlocked.Exchange(ref FyberStandIn.s_closeNextEarly, false);
 			m_callback.OnAdFinished(new AdResult(AdFormat, AdStatus.OK, early ? "CLOSE_ABORTED" : "CLOSE_FINISHED"));
 		}
 	}

@@ -4,14 +4,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Encodings.Web;
 using System.Text.Json;
+using System.Threading;
 
 namespace UnityEngine.Purchasing
 {
 	public enum ProductType { Consumable, NonConsumable }
 
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 
-	public enum PurchaseFailureReason { ProductUnavailable, UserCancelled, PaymentDeclined }
+	public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
 	public enum InitializationFailureReason { NoProductsAvailable }
 
@@ -77,16 +78,15 @@ namespace UnityEngine.Purchasing
 		public ProductDefinition definition { get; private set; }
 		public ProductMetadata metadata { get; private set; }
 		public string receipt { get; internal set; }
-		public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
 	}
 
 	public class ProductCollection
 	{
-		internal ProductCollection(Product[] products) { all = products; }
+		readonly Product[] m_all;
 
-		public Product[] all { get; private set; }
+		internal ProductCollection(Product[] products) { m_all = products; }
 
-		public Product WithID(string id) { return all.FirstOrDefault(p => p.definition.id == id); }
+		public Product WithID(string id) { return m_all.FirstOrDefault(p => p.definition.id == id); }
 	}
 
 	public class PurchaseEventArgs
@@ -129,7 +129,7 @@ namespace UnityEngine.Purchasing
 				Product product = products.WithID(productId);
 				if (product == null)
 					m_listener.OnPurchaseFailed(new Product(productId, ""), PurchaseFailureReason.ProductUnavailable);
-				else if (!StoreStandIn.TakePayment())
+				else if (!Interlocked.Exchange(ref StoreStandIn.s_payNext, false))
 					m_listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
 				else
 				{
@@ -151,16 +151,9 @@ namespace UnityEngine.Purchasing
 			{ "deal.cat.legendary", "$2.99" },
 		};
 		static readonly JsonSerializerOptions s_json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-		static bool s_payNext;
+		internal static bool s_payNext;
 
 		public static void PayNextPurchase() { s_payNext = true; }
-
-		internal static bool TakePayment()
-		{
-			bool paid = s_payNext;
-			s_payNext = false;
-			return paid;
-		}
 
 		/// A receipt in the UnityPurchaseReceipt shape; the payload carries the Google Play purchase data (unsigned).
 		internal static string Receipt(string productId)

@@ -12,7 +12,7 @@ namespace UnityEngine
 	/// The host's side of the engine: its settings (environment variables, read on first use) and the frame driver.
 	public static class EngineHost
 	{
-		static string s_dataPath, s_appVersion, s_hosts, s_remoteConfig;
+		static string s_dataPath, s_appVersion, s_remoteConfig;
 		static RuntimePlatform? s_platform;
 		static bool? s_internet;
 		static int? s_port;
@@ -44,12 +44,12 @@ namespace UnityEngine
 			set { s_port = value; }
 		}
 		/// host=baseUrl pairs separated by ';'; "*" matches every host.
-		public static string Hosts { get { return s_hosts ?? Env("GAME_HOSTS") ?? "*=http://127.0.0.1:" + ServerPort; } set { s_hosts = value; } }
+		public static string Hosts { get { return Env("GAME_HOSTS") ?? "*=http://127.0.0.1:" + ServerPort; } }
 		/// Path of a JSON file {key: value} with the fetched remote-config values; null = none.
 		public static string RemoteConfigPath { get { return s_remoteConfig ?? Env("GAME_REMOTE_CONFIG"); } set { s_remoteConfig = value; } }
 
 		/// The base URL a host maps to, or null when the host is not mapped.
-		public static string MapHost(string host)
+		internal static string MapHost(string host)
 		{
 			string any = null;
 			foreach (string pair in Hosts.Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
@@ -105,7 +105,7 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; } = 1f / 60f;
-		public static int frameCount { get; internal set; }
+		internal static int frameCount;
 	}
 
 	public static class Input
@@ -113,15 +113,14 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return EngineHost.s_down.Contains(key); }
 	}
 
-	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+	public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
 	public static class Debug
 	{
 		public static void Log(object message) { Write(LogType.Log, message, null); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message, null); }
 		public static void LogError(object message) { Write(LogType.Error, message, null); }
-		public static void LogException(Exception exception) { LogException(exception, null); }
-		public static void LogException(Exception exception, Object context)
+		internal static void LogException(Exception exception, Object context)
 		{
 			string trace = exception.StackTrace == null ? null : string.Join(Environment.NewLine,
 				exception.StackTrace.Split(Environment.NewLine).Where(l => !l.Contains(" System.Reflection.") && !l.Contains(" InvokeStub_")));

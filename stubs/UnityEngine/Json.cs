@@ -23,24 +23,19 @@ namespace UnityEngine
 		{
 			if (obj == null) return "";
 			Type t = obj.GetType();
-			if (t.IsPrimitive || obj is string || t.IsEnum || obj is IEnumerable || (obj is Object && !(obj is MonoBehaviour) && !(obj is ScriptableObject)))
-				throw new ArgumentException("JsonUtility.ToJson does not support engine object types or primitive/collection roots.");
 			var sw = new StringWriter(CultureInfo.InvariantCulture);
 			using (var w = new JsonTextWriter(sw) { Formatting = prettyPrint ? Formatting.Indented : Formatting.None, Indentation = 4 })
 				WriteValue(obj, t, 0).WriteTo(w);
 			return sw.ToString();
 		}
 
-		public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
-		public static object FromJson(string json, Type type)
+		public static T FromJson<T>(string json)
 		{
-			if (string.IsNullOrEmpty(json)) return null;
-			if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-			JToken root;
-			try { root = JToken.ReadFrom(new JsonTextReader(new StringReader(json)) { DateParseHandling = DateParseHandling.None, FloatParseHandling = FloatParseHandling.Double }); }
-			catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
+			Type type = typeof(T);
+			if (string.IsNullOrEmpty(json)) return default(T);
+			JToken root = JToken.ReadFrom(new JsonTextReader(new StringReader(json)) { DateParseHandling = DateParseHandling.None, FloatParseHandling = FloatParseHandling.Double });
 			if (!(root is JObject)) throw new ArgumentException("JSON must represent an object type.");
-			return ReadValue(root, type, null, 0);
+			return (T)ReadValue(root, type, null, 0);
 		}
 
 		static bool IsCollection(Type t, out Type element)

@@ -19,16 +19,13 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		internal readonly Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+		WindowsPlayer = 2, IPhonePlayer = 8, Android = 11
 	}
 
 	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
@@ -37,16 +34,11 @@ namespace UnityEngine
 	{
 		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
 		Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-		Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+		Norwegian, Polish, Portuguese, Romanian, Russian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
+		Ukrainian, Vietnamese, Unknown
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
-	}
+	public enum KeyCode { C = 99, D = 100 }
 
 	[Serializable]
 	public struct Vector2
@@ -89,15 +81,13 @@ namespace UnityEngine
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			if (texture == null) throw new ArgumentNullException(nameof(texture));
 			return new Sprite { m_texture = texture, m_rect = rect, m_pivot = new Vector2(rect.width * pivot.x, rect.height * pivot.y), name = texture.name };
 		}
 	}
 
 	public sealed class Random
 	{
-		static System.Random s_rng = new System.Random();
-		public static void InitState(int seed) { s_rng = new System.Random(seed); }
+		static readonly System.Random s_rng = new System.Random();
 		/// Max exclusive, as the engine's integer Range.
 		public static int Range(int min, int max) { return max <= min ? min : s_rng.Next(min, max); }
 	}
@@ -105,9 +95,8 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly string m_text;
-		public TextAsset(string text) { m_text = text; }
+		internal TextAsset(string text) { m_text = text; }
 		public string text { get { return m_text; } }
-		public override string ToString() { return m_text; }
 	}
 
 	public static class Resources
@@ -115,9 +104,8 @@ namespace UnityEngine
 		/// Reads <folder of UnityEngine.dll>/Resources/<path>.json or .txt (path without extension).
 		public static T Load<T>(string path) where T : Object
 		{
-			if (typeof(T) != typeof(TextAsset) && typeof(T) != typeof(Object)) return null;
 			string root = Path.Combine(Path.GetDirectoryName(typeof(Resources).Assembly.Location), "Resources");
-			foreach (string ext in new[] { ".json", ".txt", ".bytes", "" })
+			foreach (string ext in new[] { ".json", ".txt" })
 			{
 				string file = Path.Combine(root, path + ext);
 				if (File.Exists(file)) return (T)(Object)new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
@@ -174,7 +162,7 @@ namespace UnityEngine.SocialPlatforms
 
 	public interface IAchievement
 	{
-		string id { get; set; }
+		string id { get; }
 		bool completed { get; }
 	}
 }

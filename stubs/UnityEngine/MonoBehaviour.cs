@@ -69,7 +69,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			if (routine == null) throw new NullReferenceException("routine is null");
 			if (gameObject == null || !gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
@@ -82,7 +81,7 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
-		public void StopAllCoroutines()
+		internal void StopAllCoroutines()
 		{
 			foreach (Coroutine c in Coroutine.s_running.ToArray()) if (c.m_owner == this) c.Stop();
 		}
@@ -93,15 +92,13 @@ namespace UnityEngine
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForEndOfFrame { }
 
 	public sealed class WaitUntil
 	{
@@ -109,12 +106,12 @@ namespace UnityEngine
 		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
 	}
 
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
-		public bool isDone { get; internal set; }
+		internal bool isDone;
 	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal static readonly List<Coroutine> s_running = new List<Coroutine>();
 		internal readonly MonoBehaviour m_owner;

@@ -26,9 +26,7 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 		static Object Instantiate(Object original, Transform parent)
 		{
-			if (IsDead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject root = original as GameObject ?? (original as Component)?.gameObject;
-			if (root == null) return ObjectCloner.CopyLoose(original);
+			GameObject root = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = ObjectCloner.BuildTree(root, map);
 			copy.name = root.name + "(Clone)";
@@ -67,12 +65,7 @@ namespace UnityEngine
 		internal bool m_activeSelf = true;
 		Transform m_transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool withTransform)
 		{
 			this.name = name;
@@ -123,12 +116,11 @@ namespace UnityEngine
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(Type type)
+		Component AddComponent(Type type)
 		{
 			if (type == typeof(Transform)) return m_transform;
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
+				if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			if (c is MonoBehaviour mb) mb.RefreshState();
@@ -136,13 +128,13 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(Type type)
+		internal Component GetComponent(Type type)
 		{
 			foreach (Component c in m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed) return c;
 			return null;
 		}
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive)
+		internal T GetComponentInChildren<T>(bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy) return default(T);
 			Component c = GetComponent(typeof(T));
@@ -173,7 +165,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_gameObject?.transform; } }
 		public override string name { get { return m_gameObject?.name; } set { if (m_gameObject != null) m_gameObject.name = value; } }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
 
@@ -200,7 +191,6 @@ namespace UnityEngine
 		public void SetParent(Transform p)
 		{
 			if (p == m_parent) return;
-			for (Transform t = p; t != null; t = t.m_parent) if (t == this) throw new InvalidOperationException("A transform cannot be its own ancestor.");
 			AttachTo(p);
 			gameObject.RefreshActivation();
 		}
@@ -240,14 +230,6 @@ namespace UnityEngine
 		{
 			foreach (var pair in map.ToList())
 				if (pair.Key is Component) CopyObject(pair.Key, pair.Value, map);
-		}
-
-		internal static Object CopyLoose(Object original)
-		{
-			var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-			CopyObject(original, copy, new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance));
-			copy.name = original.name + "(Clone)";
-			return copy;
 		}
 
 		/// Copies the serialized fields (public or [SerializeField]) the way the engine does: deep for plain data,

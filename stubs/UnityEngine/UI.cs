@@ -49,7 +49,7 @@ namespace UnityEngine.UI
 		[SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 		[SerializeField] bool m_Interactable = true;
 
-		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+		public ButtonClickedEvent onClick { get { return m_OnClick; } }
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
 
 		/// What a click by the user does (host side): nothing unless active, enabled and interactable;
@@ -65,7 +65,7 @@ namespace UnityEngine.UI
 	public class Text : MonoBehaviour
 	{
 		[SerializeField] string m_Text = "";
-		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+		public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 	}
 
 	public class Image : MonoBehaviour

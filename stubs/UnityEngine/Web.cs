@@ -42,20 +42,18 @@ namespace UnityEngine.Networking
 		static readonly HttpClient s_client = new HttpClient(new SocketsHttpHandler { UseCookies = false, UseProxy = false })
 		{ Timeout = System.Threading.Timeout.InfiniteTimeSpan };
 
-		static readonly string[] SystemHeaders = { "host", "content-length", "transfer-encoding", "connection" };
 		readonly string m_method;
 		readonly byte[] m_body;
 		readonly Dictionary<string, string> m_headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		Dictionary<string, string> m_responseHeaders;
-		bool m_sent;
 
-		public string url { get; set; }
+		public string url { get; private set; }
 		/// Seconds; 0 = no limit.
 		public int timeout { get; set; }
 		public long responseCode { get; private set; }
 		public string error { get; private set; }
 		public bool isNetworkError { get; private set; }
-		public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
+		public DownloadHandler downloadHandler { get; } = new DownloadHandler();
 
 		UnityWebRequest(string url, string method, byte[] body, string contentType)
 		{
@@ -76,21 +74,13 @@ namespace UnityEngine.Networking
 			return new UnityWebRequest(uri, "PUT", Encoding.UTF8.GetBytes(bodyData ?? ""), null);
 		}
 
-		public void SetRequestHeader(string name, string value)
-		{
-			if (string.IsNullOrEmpty(name)) throw new ArgumentException("Cannot set a request header with a null or empty name");
-			if (value == null) throw new ArgumentException("Cannot set a request header with a null value");
-			if (Array.IndexOf(SystemHeaders, name.ToLowerInvariant()) >= 0) throw new ArgumentException("Cannot override system-specified headers");
-			m_headers[name] = value;
-		}
+		public void SetRequestHeader(string name, string value) { m_headers[name] = value; }
 
 		public Dictionary<string, string> GetResponseHeaders() { return m_responseHeaders; }
 
 		/// Does the HTTP call at once (blocking) and returns an operation that is already done.
 		public AsyncOperation Send()
 		{
-			if (m_sent) throw new InvalidOperationException("UnityWebRequest has already been sent; its URL cannot be altered");
-			m_sent = true;
 			try { Perform(); }
 			catch (Exception e) { Fail(e is UriFormatException ? "Malformed URL" : e is OperationCanceledException ? "Request timeout" : "Cannot connect to destination host"); }
 			return new AsyncOperation { isDone = true };
@@ -128,7 +118,6 @@ namespace UnityEngine.Networking
 			using HttpResponseMessage resp = s_client.Send(req, cts.Token);
 			byte[] data = resp.Content.ReadAsByteArrayAsync(cts.Token).GetAwaiter().GetResult();
 			responseCode = (long)resp.StatusCode;
-			downloadHandler ??= new DownloadHandler();
 			downloadHandler.m_data = data;
 			m_responseHeaders = new Dictionary<string, string>();
 			foreach (var h in resp.Headers) m_responseHeaders[h.Key] = string.Join(", ", h.Value);

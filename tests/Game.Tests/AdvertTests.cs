@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using DalmeTor.StartUp;
 using FyberPlugin;
@@ -28,8 +29,7 @@ namespace Game.Tests
 			Assert.True(Play.Logs.Has("Fyber: started for app YOUR_FYBER_APP_ID"));
 			Assert.False(Play.Logs.Has("without a security token"));
 
-			var events = new List<string>();
-			AdvertRequest video = Request(AdvertTypeEnum.REWARDED_VIDEO, events);
+			AdvertRequest video = Request(AdvertTypeEnum.REWARDED_VIDEO);
 
 			// Within 10 s of init (the real clock) a load fails at once; the caller loads again later.
 			AdvertEventEnum? failure = null;
@@ -62,10 +62,10 @@ namespace Game.Tests
 			Assert.True(Load(video));
 			FyberStandIn.CloseNextAdEarly();
 			video.ShowAd();
-			AdvertRequest interstitial = Request(AdvertTypeEnum.INTERSTITIAL, events);
+			AdvertRequest interstitial = Request(AdvertTypeEnum.INTERSTITIAL);
 			Assert.True(Load(interstitial));
 			interstitial.ShowAd();
-			AdvertRequest wall = Request(AdvertTypeEnum.OFFER_WALL, events);
+			AdvertRequest wall = Request(AdvertTypeEnum.OFFER_WALL);
 			Assert.True(Load(wall));
 			wall.ShowAd();
 			Assert.True(Play.Logs.Has("OFFER_WALL ad for placement DEFAULT, closes when an offer redirects"));
@@ -77,10 +77,11 @@ namespace Game.Tests
 				"STARTED REWARDED_VIDEO", "AD_COMPLETE REWARDED_VIDEO", "FINISHED REWARDED_VIDEO",
 				"STARTED REWARDED_VIDEO", "REWARDED_VIDEO_FAILURE REWARDED_VIDEO", "FINISHED REWARDED_VIDEO",
 				"STARTED INTERSTITIAL", "AD_COMPLETE INTERSTITIAL", "FINISHED INTERSTITIAL",
-				"STARTED OFFER_WALL", "FINISHED OFFER_WALL", "STARTED OFFER_WALL", "FINISHED OFFER_WALL" }, events);
+				"STARTED OFFER_WALL", "FINISHED OFFER_WALL", "STARTED OFFER_WALL", "FINISHED OFFER_WALL" },
+				Play.Logs.Lines.Where(l => l.StartsWith("Log: Advert ")).Select(l => l.Substring(l.LastIndexOf(": ") + 2).Replace(" (", " ").TrimEnd(')')));
 
 			// Banner: at the bottom, hidden; the next banner load destroys it, and that one goes at the top.
-			AdvertRequest banner = Request(AdvertTypeEnum.BANNER, events);
+			AdvertRequest banner = Request(AdvertTypeEnum.BANNER);
 			Assert.True(Load(banner));
 			banner.ShowAd();
 			Assert.True(Play.Logs.Has("showing banner for placement DEFAULT at the bottom"));
@@ -157,7 +158,7 @@ namespace Game.Tests
 		{
 			AdvertManager manager = new GameObject("Adverts").AddComponent<AdvertManager>();
 			manager.Init();
-			AdvertRequest request = Request(AdvertTypeEnum.INTERSTITIAL, new List<string>());
+			AdvertRequest request = Request(AdvertTypeEnum.INTERSTITIAL);
 			var calls = new List<string>();
 			var callback = new FyberRequestCallback(manager.GetComponent<FyberAdvertProvider>(), request,
 				() => calls.Add("ok 1"), e => calls.Add("fail 1 " + e));
@@ -171,11 +172,9 @@ namespace Game.Tests
 				"ok 1", "ok 2" }, calls);
 		}
 
-		private static AdvertRequest Request(AdvertTypeEnum a_type, List<string> a_events)
+		private static AdvertRequest Request(AdvertTypeEnum a_type)
 		{
-			var request = new AdvertRequest(new AdvertZoneConfig { m_advertType = a_type, m_advertTag = AdvertTagEnum.DEFAULT });
-			request.OnAdvertEvent += (e, t) => a_events.Add(e + " " + t);
-			return request;
+			return new AdvertRequest(new AdvertZoneConfig { m_advertType = a_type, m_advertTag = AdvertTagEnum.DEFAULT });
 		}
 
 		private static bool Load(AbstractAdvertRequest a_request)

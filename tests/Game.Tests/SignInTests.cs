@@ -151,7 +151,7 @@ namespace Game.Tests
 		public static void Leaderboards()
 		{
 			GameObject root = Boot();
-			AppScoreProvider scores = (AppScoreProvider)GameManager.Instance.ScoreProvider;
+			AppScoreProvider scores = ArgoManager.Instance.m_onSocialProvidersUpdated.GetInvocationList().Select(d => d.Target).OfType<AppScoreProvider>().Single();
 			int score = 90000 + new System.Random().Next(9999);
 			scores.LogScore(score);
 			EngineHost.RunFrame();

@@ -16,13 +16,11 @@ namespace IxvoVia.Adverts
         public bool m_userNotifiedOnVideoComplete = true;
         public bool m_bannerPlacedAtBottom = true;
 
-        private AbstractAdvertProvider m_provider;
-
         public bool IsOfferWallAutoClosed { get { return m_offerWallAutoClosed; } }
         public bool IsUserNotifiedOnVideoComplete { get { return m_userNotifiedOnVideoComplete; } }
         public bool IsBannerPlacedAtBottom { get { return m_bannerPlacedAtBottom; } }
 
-        internal AbstractAdvertProvider Provider { get { return m_provider; } }
+        internal AbstractAdvertProvider Provider { get; private set; }
 
         private void Awake()
         {
@@ -31,8 +29,8 @@ namespace IxvoVia.Adverts
 
         public override void Init()
         {
-            m_provider = gameObject.AddComponent<FyberAdvertProvider>();
-            m_provider.Init();
+            Provider = gameObject.AddComponent<FyberAdvertProvider>();
+            Provider.Init();
             IsBootFinished = true;
         }
     }

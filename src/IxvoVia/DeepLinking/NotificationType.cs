@@ -2,7 +2,6 @@ namespace IxvoVia.DeepLinking
 {
     public enum NotificationType
     {
-        DYNAMIC_LINK,
-        PUSH_NOTIFICATION
+        DYNAMIC_LINK
     }
 }

@@ -50,7 +50,7 @@ namespace IxvoVia.PopupManager
 
         private void RefreshProductPriceStrings()
         {
-            if (m_promoItem != null && m_gameItemConfig != null)
+            if (m_promoItem != null)
             {
                 m_buyButtonText.text = m_gameItemConfig.GetIAPProductPriceString(m_promoItem);
             }

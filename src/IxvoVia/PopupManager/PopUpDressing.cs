@@ -45,14 +45,8 @@ namespace IxvoVia.PopupManager
 
         public virtual void PopulateContent(PopUpConfig a_config)
         {
-            if (m_titleText != null)
-            {
-                m_titleText.text = a_config.TitleText;
-            }
-            if (m_bodyText != null)
-            {
-                m_bodyText.text = a_config.BodyText;
-            }
+            m_titleText.text = a_config.TitleText;
+            m_bodyText.text = a_config.BodyText;
             SetDecisionButton(m_firstButton, m_firstButtonText, a_config, a_config.m_firstButton);
             SetDecisionButton(m_secondButton, m_secondButtonText, a_config, a_config.m_secondButton);
         }
@@ -71,10 +65,6 @@ namespace IxvoVia.PopupManager
 
         private void SetClosingButton(Button a_button, PopUpConfig a_config, PopUpClosingOption a_option)
         {
-            if (a_button == null)
-            {
-                return;
-            }
             a_button.onClick.RemoveAllListeners();
             bool closes = (a_config.m_closingOptions & a_option) != 0;
             a_button.interactable = closes;
@@ -86,10 +76,6 @@ namespace IxvoVia.PopupManager
 
         private void SetDecisionButton(Button a_button, TextMeshProUGUI a_text, PopUpConfig a_config, PopUpButtonConfig a_buttonConfig)
         {
-            if (a_button == null)
-            {
-                return;
-            }
             a_button.onClick.RemoveAllListeners();
             a_button.gameObject.SetActive(a_buttonConfig != null);
             if (a_buttonConfig == null)
@@ -97,15 +83,8 @@ namespace IxvoVia.PopupManager
                 return;
             }
 
-            if (a_text != null)
-            {
-                a_text.text = a_buttonConfig.m_text;
-            }
-            Image image = a_button.GetComponent<Image>();
-            if (image != null)
-            {
-                image.sprite = a_buttonConfig.m_color == PopUpButtonColor.RED ? m_redButtonSprite : m_greenButtonSprite;
-            }
+            a_text.text = a_buttonConfig.m_text;
+            a_button.GetComponent<Image>().sprite = a_buttonConfig.m_color == PopUpButtonColor.RED ? m_redButtonSprite : m_greenButtonSprite;
             a_button.onClick.AddListener(() => OnDecisionButtonPressed(a_config, a_buttonConfig));
         }
 

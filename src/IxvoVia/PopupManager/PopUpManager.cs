@@ -36,18 +36,12 @@ namespace IxvoVia.PopupManager
             }
         }
 
-        /// <summary>
-        /// a_onClosed runs when the pop-up is closed.
-        /// </summary>
         public void OpenPopUp(PopUpConfig a_config, Action a_onClosed = null)
         {
             m_waitingPopUps.Add(new OpenedPopUp { m_config = a_config, m_onClosed = a_onClosed });
             ShowNextPopUp();
         }
 
-        /// <summary>
-        /// Closes the shown pop-up and shows the next one, or drops the pop-up if it is still waiting.
-        /// </summary>
         public void ClosePopUp(PopUpConfig a_config)
         {
             if (m_shownPopUp == null || m_shownPopUp.m_config != a_config)

@@ -11,9 +11,6 @@ namespace PriraRen.ArgoConfig
         [SerializeField]
         private FacebookManager m_facebookManager;
 
-        /// <summary>
-        /// Every later login's token reaches a_onAuth; a session token held already is passed at once.
-        /// </summary>
         public void RegisterWithFacebook(UnityAction<string> a_onAuth)
         {
             m_facebookManager.AddAuthListener(a_onAuth);

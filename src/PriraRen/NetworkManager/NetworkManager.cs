@@ -10,9 +10,6 @@ namespace PriraRen.NetworkManager
     {
         private static NetworkManager s_instance;
 
-        /// <summary>
-        /// The one in the scene, or a new one made on first use.
-        /// </summary>
         public static NetworkManager Instance
         {
             get

@@ -11,9 +11,6 @@ namespace PriraRen.Skeleton
 
         public abstract void Init();
 
-        /// <summary>
-        /// Called by the startup manager when the step has not finished within its timeout.
-        /// </summary>
         public virtual void ForceFinishBoot()
         {
             IsBootFinished = true;

@@ -11,7 +11,6 @@ namespace PriraRen.Skeleton
     {
         private const string c_appConfigResourceName = "app_config";
 
-        private static bool s_loaded = false;
         private static JSONNode s_appConfigJSON;
         private static GlobalAppSettings s_globalAppSettings;
 
@@ -35,7 +34,7 @@ namespace PriraRen.Skeleton
 
         private static void Load()
         {
-            if (s_loaded)
+            if (s_appConfigJSON != null)
             {
                 return;
             }
@@ -43,7 +42,6 @@ namespace PriraRen.Skeleton
             string configText = Resources.Load<TextAsset>(c_appConfigResourceName).text;
             s_appConfigJSON = JSON.Parse(configText);
             s_globalAppSettings = JsonUtility.FromJson<GlobalAppSettings>(configText);
-            s_loaded = true;
             Debug.Log("AppConfigManager: loaded " + c_appConfigResourceName);
         }
 

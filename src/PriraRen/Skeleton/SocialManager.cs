@@ -28,9 +28,6 @@ namespace PriraRen.Skeleton
             s_onNoInternetAvailable += a_callback;
         }
 
-        /// <summary>
-        /// Offline, only the no-internet callbacks run; a failed sign-in is logged and calls nothing.
-        /// </summary>
         public static void TryToAuthenticate()
         {
             if (!NetworkManager.NetworkManager.Instance.InternetAvailable())

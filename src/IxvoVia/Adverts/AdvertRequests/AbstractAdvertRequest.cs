@@ -20,9 +20,6 @@ namespace IxvoVia.Adverts.AdvertRequests
         public AdvertTypeEnum AdvertType { get { return m_currentAdvertZoneConfig.m_advertType; } }
         public AdvertTagEnum AdvertTag { get { return m_currentAdvertZoneConfig.m_advertTag; } }
 
-        /// <summary>
-        /// False while a request for this zone is still pending.
-        /// </summary>
         public bool ShouldRequestAd { get { return !AdvertManager.Instance.Provider.AdHasBeenRequested(this); } }
 
         public bool IsAdAvailable(TimeSpan? a_knownShowAdTimeOffset = null)
@@ -30,9 +27,9 @@ namespace IxvoVia.Adverts.AdvertRequests
             return AdvertManager.Instance.Provider.AdAvailable(this, a_knownShowAdTimeOffset);
         }
 
-        public void LoadAd(Action a_successCallback = null, Action<AdvertEventEnum> a_failCallback = null, bool a_forceLoadAd = false)
+        public void LoadAd(Action a_successCallback = null, Action<AdvertEventEnum> a_failCallback = null)
         {
-            AdvertManager.Instance.Provider.LoadAd(this, a_forceLoadAd, null, a_successCallback, a_failCallback);
+            AdvertManager.Instance.Provider.LoadAd(this, false, null, a_successCallback, a_failCallback);
         }
 
         public void ShowAd()

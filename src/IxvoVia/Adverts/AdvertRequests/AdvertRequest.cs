@@ -1,16 +1,13 @@
-using System;
 using IxvoVia.Adverts.Data;
 using UnityEngine;
 
 namespace IxvoVia.Adverts.AdvertRequests
 {
     /// <summary>
-    /// A request that logs its advert's events and passes them to its listeners.
+    /// A request that logs its advert's events.
     /// </summary>
     public class AdvertRequest : AbstractAdvertRequest
     {
-        public event Action<AdvertEventEnum, AdvertTypeEnum> OnAdvertEvent;
-
         public AdvertRequest(AdvertZoneConfig a_advertZoneConfig) : base(a_advertZoneConfig)
         {
         }
@@ -18,10 +15,6 @@ namespace IxvoVia.Adverts.AdvertRequests
         public override void OnAdvertRequestEvent(AdvertEventEnum a_event, AdvertTypeEnum a_advertType)
         {
             Debug.Log("Advert " + AdvertType + "/" + AdvertTag + ": " + a_event + " (" + a_advertType + ")");
-            if (OnAdvertEvent != null)
-            {
-                OnAdvertEvent(a_event, a_advertType);
-            }
         }
     }
 }

@@ -28,9 +28,6 @@ namespace PriraRen.Skeleton.Purchasing
 			UnityPurchasing.Initialize(this, builder);
 		}
 
-		/// <summary>
-		/// The store's localised price, or an empty string until the store has the product.
-		/// </summary>
 		public string GetPriceString(string a_productID)
 		{
 			Product product = GetProduct(a_productID);
@@ -64,10 +61,7 @@ namespace PriraRen.Skeleton.Purchasing
 		{
 			Debug.Log("IAPManager : store initialised");
 			m_storeController = a_controller;
-			if (m_onProductDataReceived != null)
-			{
-				m_onProductDataReceived();
-			}
+			m_onProductDataReceived();
 		}
 
 		public void OnInitializeFailed(InitializationFailureReason a_error)

@@ -8,13 +8,11 @@ namespace PriraRen.Skeleton.Scores
     public class PlayerScoreData
     {
         public readonly string m_name;
-        public readonly int m_position;
         public readonly float m_score;
 
         public PlayerScoreData(LeaderboardEntry a_entry)
         {
             m_name = a_entry.name;
-            m_position = a_entry.position;
             m_score = a_entry.score;
         }
     }

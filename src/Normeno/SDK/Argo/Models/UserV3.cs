@@ -24,42 +24,16 @@ namespace Normeno.SDK.Argo.Models
         public UserData userData;
         public GameData gameData;
 
-        public string UserId
-        {
-            get { return userId; }
-        }
-
-        public string Username
-        {
-            get { return username; }
-        }
-
-        public string FacebookId
-        {
-            get { return facebook != null ? facebook.id : null; }
-        }
-
-        public string FacebookEmail
-        {
-            get { return facebook != null ? facebook.email : null; }
-        }
-
-        public string FacebookName
-        {
-            get { return facebook != null ? facebook.name : null; }
-        }
-
-        public Device[] Devices
-        {
-            get { return devices; }
-        }
+        public string UserId { get { return userId; } }
+        public string Username { get { return username; } }
+        public string FacebookId { get { return facebook != null ? facebook.id : null; } }
+        public string FacebookEmail { get { return facebook != null ? facebook.email : null; } }
+        public string FacebookName { get { return facebook != null ? facebook.name : null; } }
+        public Device[] Devices { get { return devices; } }
 
         /// <summary>
         /// Parsed as the save response's updatedAt is, so the two times compare equal.
         /// </summary>
-        public DateTime UpdatedAt
-        {
-            get { return Convert.ToDateTime(updatedAt); }
-        }
+        public DateTime UpdatedAt { get { return Convert.ToDateTime(updatedAt); } }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using PriraRen.Skeleton.Analytics.Abstract;
@@ -34,29 +35,23 @@ namespace PriraRen.Skeleton.Analytics.Managers
 
         public void LogEvent(string a_eventName, Dictionary<string, object> a_parameters)
         {
-            Debug.Log("AnalyticsManager: event " + a_eventName + ParametersText(a_parameters));
-            foreach (AbstractAnalyticsProvider provider in m_providers)
-            {
-                provider.LogEvent(a_eventName, a_parameters);
-            }
+            SendToProviders("event " + a_eventName + ParametersText(a_parameters), provider => provider.LogEvent(a_eventName, a_parameters));
         }
 
         public void LogEvent(PredefinedEvent a_eventType, Dictionary<string, object> a_parameters)
         {
-            Debug.Log("AnalyticsManager: event " + a_eventType + ParametersText(a_parameters));
-            foreach (AbstractAnalyticsProvider provider in m_providers)
-            {
-                provider.LogEvent(a_eventType, a_parameters);
-            }
+            SendToProviders("event " + a_eventType + ParametersText(a_parameters), provider => provider.LogEvent(a_eventType, a_parameters));
         }
 
         public void SetUserProperty(string a_userPropertyName, string a_userPropertyValue)
         {
-            Debug.Log("AnalyticsManager: user property " + a_userPropertyName + " = " + a_userPropertyValue);
-            foreach (AbstractAnalyticsProvider provider in m_providers)
-            {
-                provider.SetUserProperty(a_userPropertyName, a_userPropertyValue);
-            }
+            SendToProviders("user property " + a_userPropertyName + " = " + a_userPropertyValue, provider => provider.SetUserProperty(a_userPropertyName, a_userPropertyValue));
+        }
+
+        private void SendToProviders(string a_description, Action<AbstractAnalyticsProvider> a_send)
+        {
+            Debug.Log("AnalyticsManager: " + a_description);
+            m_providers.ForEach(a_send);
         }
 
         private static string ParametersText(Dictionary<string, object> a_parameters)
