@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading;
 using IxvoVia.DeepLinking;
 using IxvoVia.PopupManager;
+using PriraRen.Skeleton.Argo;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,7 +20,7 @@ namespace Example
 	///   key KeyCode                      a key press for the next frame
 	///   click name-or-label              a click on an active button
 	///   quit                             (end of input quits too)
-	/// It shows the texts of the open pop-up, panels and tabs and the active buttons when they change.
+	/// It shows the texts of the open pop-up, panels and tabs, the active buttons and the Argo connection state when they change.
 	public static class Program
 	{
 		static readonly ConcurrentQueue<string> s_input = new ConcurrentQueue<string>();
@@ -46,7 +47,7 @@ namespace Example
 			const double frame = 1.0 / 60.0;
 			Stopwatch clock = Stopwatch.StartNew();
 			double last = 0;
-			string shown = "", buttons = "";
+			string shown = "", buttons = "", state = "";
 			while (true)
 			{
 				while (s_input.TryDequeue(out string line))
@@ -57,6 +58,7 @@ namespace Example
 				Watch(ref shown, "[screen] ", ScreenText());
 				Watch(ref buttons, "[screen] buttons: ", string.Join(" | ", Buttons(root).Select(b =>
 					(string.IsNullOrEmpty(Label(b.gameObject)) ? b.name : Label(b.gameObject)) + (b.interactable ? "" : " (off)"))));
+				Watch(ref state, "[host] Argo connection: ", ArgoManager.Instance != null ? ArgoManager.Instance.CurrentConnectionState.ToString() : "");
 				double rest = frame - (clock.Elapsed.TotalSeconds - now);
 				if (rest > 0) Thread.Sleep(TimeSpan.FromSeconds(rest));
 			}
