@@ -29,7 +29,7 @@ public class SaveConflictPanel : PanelBase
     private void OnUserSyncRequired()
     {
         m_messageManager.Send(UIMessages.LOAD_CONFLICT_DATA, ArgoManager.Instance.CurrentUser.gameData, ArgoManager.Instance.CloudUser.gameData);
-        m_uiManager.UIMessageManager.Send(UIMessages.UI_OPEN_PANEL, UIPanelNames.SAVE_CONFLICT);
+        m_messageManager.Send(UIMessages.UI_OPEN_PANEL, UIPanelNames.SAVE_CONFLICT);
     }
 
     /// <summary>
