@@ -144,6 +144,9 @@ namespace Game.Tests
 			Assert.True(SpinWait.SpinUntil(() => Play.Logs.Has("user property ExperimentID"), 5000));
 			Assert.Equal(RemoteConfigManager.ConfigState.CURRENT_SESSION, RemoteConfigManager.Instance.GetConfigState());
 			Play.Until(() => Play.Logs.Has("NetworkManager: running LoadNewFileDataTask"), 5, "the catalogue retry");
+			// Argo still has no boot config: the catalogue fetch fails through the helper, which queues it again.
+			Assert.Equal(new[] { "Error: Failed to get file: Argo is not initialised", "Log: NetworkManager: queued LoadNewFileDataTask, due in 30s" },
+				Play.Logs.Lines.SkipWhile(l => !l.Contains("running LoadNewFileDataTask")).Skip(1).Take(2));
 		}
 
 		[Fact]

@@ -396,13 +396,22 @@ namespace PriraRen.Skeleton.Argo
 
         public void GetFromS3(string a_path, string a_fileName, string a_fileExtension, Action<string> a_onSuccess = null, Action<HTTPResponse> a_onFailure = null)
         {
-            m_argo.GetFromS3(a_path, a_fileName, a_fileExtension, a_onSuccess, (a_error) =>
+            Action<string> l_onFailure = (a_error) =>
             {
                 if (a_onFailure != null)
                 {
                     a_onFailure(new HTTPResponse { body = a_error });
                 }
-            });
+            };
+
+            // Without its boot config the SDK has no CDN to ask.
+            if (m_argo.CurrentState != ArgoUnitySDK.State.INITIALISED)
+            {
+                l_onFailure("Argo is not initialised");
+                return;
+            }
+
+            m_argo.GetFromS3(a_path, a_fileName, a_fileExtension, a_onSuccess, l_onFailure);
         }
 
         /// <summary>
