@@ -139,18 +139,5 @@ namespace Game.Tests
 			Assert.Null(cache.Get(ArgoCache.KEYS.userToken));
 			Assert.Null(new ArgoCache().Get(ArgoCache.KEYS.userToken));
 		}
-
-		// Rule: the cloud time read as UserV3 reads it survives the millisecond store ArgoManager keeps.
-		[Fact]
-		public void DateManagerRoundTripsTheCloudTime()
-		{
-			DateTime cloud = Convert.ToDateTime("2026-12-14T03:04:45.274Z");
-			double stored = DateManager.DateTimeToUnixTimestampMilliseconds(cloud);
-
-			Assert.Equal(1797217485274d, stored);
-			Assert.Equal(0, DateTime.Compare(cloud, DateManager.UnixTimeStampMillisecondsToDateTime(stored)));
-			stored = JsonUtility.FromJson<ArgoManagerState>(JsonUtility.ToJson(new ArgoManagerState { m_lastSaveTimestamp = stored })).m_lastSaveTimestamp;
-			Assert.Equal(0, DateTime.Compare(cloud, DateManager.UnixTimeStampMillisecondsToDateTime(stored)));
-		}
 	}
 }

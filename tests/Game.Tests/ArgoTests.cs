@@ -7,7 +7,6 @@ using Normeno.SDK.Argo.Unity;
 using PriraRen.Skeleton.Argo;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using State = PriraRen.Skeleton.Argo.ArgoManager.ConnectionState;
 
@@ -212,7 +211,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { "High score 999", "Butterflies 500", "Legendary treats 0", "Rare treats 0", "Common treats 0", "Skins 0", "Trails 0", "Lives 5" }, Rows(panel, "LocalSave"));
 			Assert.Equal(new[] { "High score 888", "Butterflies 600", "Legendary treats 0", "Rare treats 0", "Common treats 0", "Skins 0", "Trails 0", "Lives 10" }, Rows(panel, "CloudSave"));
 
-			Click(panel, "LocalSave");
+			Play.Click(panel, "LocalSaveButton");
 			Play.Until(() => argo.CurrentConnectionState == State.USER_SYNCED, 10, "the upload");
 			Assert.False(panel.activeInHierarchy);
 			Assert.True(Play.Logs.Has("UIManager: opening panel MAIN_MENU"));
@@ -224,50 +223,16 @@ namespace Game.Tests
 			SaveHighScore(444);
 			Sync(argo);
 			Assert.True(panel.activeInHierarchy);
-			Click(panel, "CloudSave");
+			Play.Click(panel, "CloudSaveButton");
 			Play.Until(() => argo.CurrentConnectionState == State.USER_SYNCED, 10, "the cloud data");
 			Assert.Equal(555, Profile.UserData.m_highScore);
 			Assert.Equal(1, changed);
 		}
 
-		static Transform Child(Transform a_parent, string a_name)
-		{
-			for (int i = 0; i < a_parent.childCount; i++)
-				if (a_parent.GetChild(i).name == a_name)
-					return a_parent.GetChild(i);
-			throw new ArgumentException("no child " + a_name);
-		}
-
 		static string[] Rows(GameObject a_panel, string a_side)
 		{
-			return Enumerable.Range(0, 8).Select(i => Child(Child(a_panel.transform, a_side), ((SaveDataType)i).ToString())).Select(r =>
-				Child(r, "Name").GetComponent<TextMeshProUGUI>().text + " " + Child(r, "Quantity").GetComponent<TextMeshProUGUI>().text).ToArray();
-		}
-
-		static void Click(GameObject a_panel, string a_side)
-		{
-			Child(Child(a_panel.transform, a_side), a_side + "Button").GetComponent<Button>().OnPointerClick();
-		}
-
-		// Job 5: a Facebook login that switches to another player's account marks the identity changed -> SAVE_CONFLICT.
-		[Fact]
-		public void IdentityChangeOpensTheConflict()
-		{
-			string token = "fb-" + Guid.NewGuid().ToString("N");
-			Run(typeof(ArgoTests), nameof(ArgoExample), token);
-			Run(typeof(ArgoTests), nameof(IdentityChange), token);
-		}
-
-		public static void IdentityChange()
-		{
-			ArgoManager argo = Boot();
-			string user = argo.GetUserID();
-			Facebook.Unity.FacebookStandIn.UseTokenOnNextLogin(Arg);
-			UnityEngine.Object.FindObjectOfType<FacebookLoginButton>().GetComponent<Button>().OnPointerClick();
-
-			Play.Until(() => argo.CurrentConnectionState == State.USER_SYNC_REQUIRED, 10, "the conflict");
-			Assert.True(UnityEngine.Object.FindObjectOfType<SaveConflictPanel>() != null);
-			Assert.NotEqual(user, argo.CloudUser.UserId);
+			return Enumerable.Range(0, 8).Select(i => Play.Find(Play.Find(a_panel.transform, a_side), ((SaveDataType)i).ToString())).Select(r =>
+				Play.Find(r, "Name").GetComponent<TextMeshProUGUI>().text + " " + Play.Find(r, "Quantity").GetComponent<TextMeshProUGUI>().text).ToArray();
 		}
 
 		// Job 19: the Argo example inits, loads the leaderboard configs and prints the first board's friends scores;

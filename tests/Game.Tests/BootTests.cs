@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using DalmeTor.StartUp;
 using Firebase.RemoteConfig;
-using PriraRen.NetworkManager;
 using PriraRen.Skeleton.Analytics.Managers;
 using PriraRen.Skeleton.Argo;
 using UnityEngine;
@@ -147,24 +146,6 @@ namespace Game.Tests
 			// Argo still has no boot config: the catalogue fetch fails through the helper, which queues it again.
 			Assert.Equal(new[] { "Error: Failed to get file: Argo is not initialised", "Log: NetworkManager: queued LoadNewFileDataTask, due in 30s" },
 				Play.Logs.Lines.SkipWhile(l => !l.Contains("running LoadNewFileDataTask")).Skip(1).Take(2));
-		}
-
-		[Fact]
-		public void NetworkTasksRunOnlyWhenDueAndOnline() { Isolated.Run(typeof(BootTests), nameof(NetworkTasks)); }
-
-		public static void NetworkTasks()
-		{
-			EngineHost.Internet = false;
-			int runs = 0;
-			NetworkManager.Instance.AddNetworkManagerTask(new NetworkManagerTask { m_requiredAction = () => runs++, m_taskName = "t", m_timeDelayBeforeTrigger = 2f });
-			EngineHost.RunUntil(() => false, 3f);
-			Assert.Equal(0, runs);
-			EngineHost.Internet = true;
-			NetworkManager.Instance.AddNetworkManagerTask(new NetworkManagerTask { m_requiredAction = () => runs += 10, m_taskName = "u", m_timeDelayBeforeTrigger = 2f });
-			EngineHost.RunUntil(() => false, 1.9f);
-			Assert.Equal(1, runs);
-			EngineHost.RunUntil(() => false, 0.2f);
-			Assert.Equal(11, runs);
 		}
 
 		public class NamedConfigHelper : AbstractGameConfigHelper

@@ -4,12 +4,12 @@ using System.Reflection;
 using DalmeTor.StartUp;
 using IxvoVia.DeepLinking;
 using IxvoVia.PlayerRewards;
-using IxvoVia.PopupManager;
 using Normeno.SDK.Argo.Models;
 using PriraRen.Skeleton.Argo;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -148,30 +148,7 @@ namespace Game.Tests
 			Object.FindObjectOfType<NotificationActionManager>().ReceiveNotificationData(new Dictionary<string, string> { { a_key, a_value } }, NotificationType.DYNAMIC_LINK);
 		}
 
-		/// The title of the shown pop-up, or null.
-		internal static string Shown()
-		{
-			PopUpDressing shown = PopUpManager.Instance.GetComponentInChildren<PopUpDressing>();
-			return shown == null ? null : Find(shown.transform, "Title")?.GetComponent<TextMeshProUGUI>().text;
-		}
-
-		internal static IEnumerable<Transform> All(Transform a_parent)
-		{
-			yield return a_parent;
-			for (int i = 0; i < a_parent.childCount; i++)
-				foreach (Transform t in All(a_parent.GetChild(i))) yield return t;
-		}
-
-		internal static Transform Find(Transform a_parent, string a_name) { return All(a_parent).FirstOrDefault(t => t.name == a_name); }
-
 		internal static string Text(Transform a_parent, string a_name) { return Find(a_parent, a_name).GetComponent<TextMeshProUGUI>().text; }
-
-		/// Clicks the shown button of that name, then runs a frame.
-		internal static void Click(GameObject a_root, string a_name)
-		{
-			All(a_root.transform).Single(t => t.name == a_name && t.gameObject.activeInHierarchy).GetComponent<UnityEngine.UI.Button>().OnPointerClick();
-			EngineHost.RunFrame();
-		}
 
 		static string[] Rows(GameObject a_root)
 		{

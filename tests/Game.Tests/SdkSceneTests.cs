@@ -14,16 +14,16 @@ namespace Game.Tests
 		{
 			GameObject root = Play.Scene("sdk-test");
 			BootTests.Startup(5);
-			Button[] buttons = SignInTests.Tree(root.transform).Where(t => t.name == "Button(Clone)").Select(t => t.GetComponent<Button>()).ToArray();
+			Button[] buttons = Play.Tree(root.transform).Where(t => t.name == "Button(Clone)").Select(t => t.GetComponent<Button>()).ToArray();
 			Assert.Equal(new[] { "Set User Property 'Test' to 'Active'", "Send Custom Event 'Progress'", "Send Predefined Event 'EventLevelUp'",
 				"Fire An Error Event", "GPGS Login", "Show Leaderboard", "Load Achievements", "Show Achievments", "Retrieve Config Values",
-				"Take and Share Screenshot", "Visit An App Store Page", "Rate App" }, buttons.Select(SignInTests.Label));
-			Assert.Equal(new[] { "Show Leaderboard", "Load Achievements", "Show Achievments" }, buttons.Where(b => !b.interactable).Select(SignInTests.Label));
+				"Take and Share Screenshot", "Visit An App Store Page", "Rate App" }, buttons.Select(Play.Label));
+			Assert.Equal(new[] { "Show Leaderboard", "Load Achievements", "Show Achievments" }, buttons.Where(b => !b.interactable).Select(Play.Label));
 
 			foreach (string label in new[] { "Set User Property 'Test' to 'Active'", "Send Custom Event 'Progress'", "Send Predefined Event 'EventLevelUp'",
 				"Fire An Error Event", "Show Leaderboard", "GPGS Login", "Show Leaderboard", "Load Achievements", "Show Achievments", "Retrieve Config Values",
 				"Take and Share Screenshot", "Visit An App Store Page", "Rate App" })
-				SignInTests.Click(root, label);
+				Play.Click(root, label);
 
 			string[] expected = { "Log: AnalyticsManager: user property Test = Active",
 				"Log: Analytics.CustomEvent: progress {ProgressItem=Mission 1, ProgressAmount=0.4}",

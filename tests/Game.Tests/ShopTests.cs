@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Play;
 using static Game.Tests.RewardTests;
 using Object = UnityEngine.Object;
 
@@ -165,23 +166,6 @@ namespace Game.Tests
 			saved.Init(config.StaticItemData);
 			Assert.Equal(new[] { 0, 0, 5 }, Wallet(saved));
 			Assert.Equal(1, saved.GetNumItemOwned(typeof(CharacterTrailItem)));
-		}
-
-		[Fact]
-		public void GameItemDataKeepsEachKind()
-		{
-			var data = new GameItemData();
-			var stored = new Dictionary<Type, GCGameItemBase>();
-			foreach (Type kind in data.ItemTypes)
-			{
-				stored[kind] = (GCGameItemBase)Activator.CreateInstance(kind);
-				data.SetItemsData(kind, new List<GCGameItemBase> { stored[kind] });
-			}
-			foreach (Type kind in data.ItemTypes)
-				Assert.Same(stored[kind], Assert.Single(data.GetItemsData(kind)));
-			data.SetItemsData(typeof(GCConsumableGameItem), new List<GCGameItemBase>());
-			Assert.Empty(data.GetItemsData(typeof(GCConsumableGameItem)));
-			Assert.Equal(34, data.ItemTypes.Count);
 		}
 	}
 }

@@ -2,48 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Facebook.Unity;
-using IxvoVia.PopupManager;
 using Normeno.SDK.Argo;
 using PriraRen.Skeleton.Argo;
 using PriraRen.Skeleton.Scores;
 using PriraRen.Skeleton.Scores.Providers;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
 	public class SignInTests
 	{
 		const string TokenKey = "SignInTests.Token";
-
-		internal static IEnumerable<Transform> Tree(Transform a_parent)
-		{
-			yield return a_parent;
-			for (int i = 0; i < a_parent.childCount; i++)
-				foreach (Transform t in Tree(a_parent.GetChild(i))) yield return t;
-		}
-
-		internal static string Label(Component a_button)
-		{
-			return a_button.GetComponentInChildren<TextMeshProUGUI>()?.text ?? a_button.GetComponentInChildren<Text>()?.text;
-		}
-
-		/// Clicks the active button of that name or label, as the example's "click" does, and runs a frame.
-		internal static void Click(GameObject a_root, string a_nameOrLabel)
-		{
-			Tree(a_root.transform).Select(t => t.GetComponent<Button>())
-				.First(b => b != null && b.isActiveAndEnabled && (b.name == a_nameOrLabel || Label(b) == a_nameOrLabel)).OnPointerClick();
-			EngineHost.RunFrame();
-		}
-
-		/// The title of the shown pop-up, or null.
-		static string Shown()
-		{
-			PopUpDressing shown = PopUpManager.Instance.GetComponentInChildren<PopUpDressing>();
-			return shown == null ? null : shown.GetComponentInChildren<TextMeshProUGUI>().text;
-		}
 
 		static void Close(GameObject a_root, string a_title)
 		{
@@ -143,6 +115,7 @@ namespace Game.Tests
 			Play.Until(() => argoEvents.Count == 3, 5, "the identity change");
 			Assert.Equal(new[] { "facebook", "conflict", "facebook" }, argoEvents);
 			Assert.True(EngineHost.RunUntil(() => argo.CurrentConnectionState == ArgoManager.ConnectionState.USER_SYNC_REQUIRED, 5), "state " + argo.CurrentConnectionState);
+			Assert.True(UnityEngine.Object.FindObjectOfType<SaveConflictPanel>() != null);
 		}
 
 		[Fact]

@@ -7,11 +7,8 @@ namespace IxvoVia.DeepLinking
     /// </summary>
     public class InvalidCodeNotificationAction : AbstractNotificationAction
     {
-        protected NotificationActionManager m_notificationActionManager;
-
         public override void Init(NotificationActionManager a_notificationActionManager)
         {
-            m_notificationActionManager = a_notificationActionManager;
         }
 
         public override string ActionName()
