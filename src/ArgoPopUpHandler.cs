@@ -63,7 +63,9 @@ public class ArgoPopUpHandler : AbstractPopUpHandlerInstance
 
         popUpConfig.m_priority = PopUpPriority.HIGH;
         popUpConfig.m_firstButton =
-            new PopUpButtonConfig(m_softUpdateFirstButton, OpenAppStorePage, PopUpButtonColor.GREEN);
+            new PopUpButtonConfig(m_softUpdateFirstButton,
+                () => AppStoreInteractions.OpenAppStorePage(m_projectConfig.IOSAppID, Application.identifier),
+                PopUpButtonColor.GREEN);
         // A null action means this button only dismisses the pop-up.
         popUpConfig.m_secondButton =
             new PopUpButtonConfig(m_softUpdateSecondButton, null, PopUpButtonColor.GREEN);

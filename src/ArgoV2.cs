@@ -64,8 +64,9 @@ public class ArgoV2 : MonoBehaviour
 
         m_argo.GetLeaderboardsConfig((configs) =>
         {
-            // This throws if the server returns no leaderboards, because configs[0] is accessed
-            // without checking the count.
+            // With no leaderboards there are no friends scores to ask for.
+            if (configs.Length == 0)
+                return;
             LeaderboardConfig config = configs[0];
             // For example, let's retrieve the friends scores of the first leaderboard with 10 entries
 

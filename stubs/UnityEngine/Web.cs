@@ -37,7 +37,7 @@ namespace UnityEngine.Networking
 		public string text { get { return m_data == null ? "" : Encoding.UTF8.GetString(m_data); } }
 	}
 
-	public class UnityWebRequest
+	public class UnityWebRequest : IDisposable
 	{
 		static readonly HttpClient s_client = new HttpClient(new SocketsHttpHandler { UseCookies = false, UseProxy = false })
 		{ Timeout = System.Threading.Timeout.InfiniteTimeSpan };
@@ -77,6 +77,9 @@ namespace UnityEngine.Networking
 		public void SetRequestHeader(string name, string value) { m_headers[name] = value; }
 
 		public Dictionary<string, string> GetResponseHeaders() { return m_responseHeaders; }
+
+		/// Nothing native to release here.
+		public void Dispose() { }
 
 		/// Does the HTTP call at once (blocking) and returns an operation that is already done.
 		public AsyncOperation Send()

@@ -47,6 +47,21 @@ namespace Game.Tests
 			sdk.LogTransactions(new[] { new Transaction { configID = "c1", receivedItemIDs = new[] { "butterflies.100" }, sourceItemID = "s", timestamp = "1", uniqueID = "u1" } }, () => logged = true);
 			Play.Until(() => config != null && missing != 0 && logged, 10, "app config and transactions");
 			Assert.Equal(404, missing);
+			PlayerReward[] rewards = null;
+			sdk.RequestReward(new RequestPlayerReward { rewardId = "REWARD1" }, r => sdk.GetRewards(l => rewards = l));
+			Play.Until(() => rewards != null, 10, "the rewards");
+			Assert.Equal("2026-01-01T00:00:00.000Z", rewards[0].startDate);
+			Assert.Equal(new DateTime(2026, 12, 14, 5, 0, 0, DateTimeKind.Utc),
+				JsonUtility.FromJson<ApiResponse<Config>>("{\"serverTime\":\"2026-12-14T05:00:00.000Z\"}").ServerTime.ToUniversalTime());
+
+			// Init again, twice as a retry: OnInitComplete is raised once, for the new config.
+			int inits = 0;
+			sdk.OnInitComplete += (s, p) => inits++;
+			sdk.Init();
+			sdk.Init();
+			Play.Until(() => inits > 0, 10, "the init");
+			EngineHost.RunUntil(() => false, 1);
+			Assert.Equal(1, inits);
 
 			Status? status = null;
 			sdk.Login(ArgoAuthFacade.Providers.facebook, "fb-" + Guid.NewGuid().ToString("N"), s => status = s);

@@ -103,7 +103,7 @@ namespace Game.Tests
 		public static void StartOlderVersion()
 		{
 			EngineHost.AppVersion = Arg;
-			Play.Scene("game");
+			GameObject root = Play.Scene("game");
 			bool soft = Arg == "0.9.0";
 
 			Play.Until(() => Play.Logs.Has("PopUpManager: showing"), 30, "an update pop-up");
@@ -112,6 +112,10 @@ namespace Game.Tests
 			{
 				Play.Until(() => ArgoManager.Instance.CurrentConnectionState == State.USER_SYNCED, 30, "the sync");
 				Assert.Equal(ArgoUnitySDK.APIStatus.UPDATE_AVAILABLE, ArgoManager.Instance.GetComponent<ArgoUnitySDK>().m_apiStatus);
+				// The optional update's store button opens the store and leaves the game open.
+				Play.Click(root, "Update");
+				Assert.True(Play.Logs.Has("Application.OpenURL: market://"));
+				Assert.Null(Play.Shown());
 				return;
 			}
 			EngineHost.RunUntil(() => false, 5);
@@ -171,6 +175,15 @@ namespace Game.Tests
 			Assert.Equal(new[] { 321, 3 }, new[] { cloud.m_userProfileData.m_highScore, cloud.m_missionsData.m_dailyQuestMissionData.m_progress });
 			Sync(argo);
 			Assert.Equal(puts + 1, Puts);
+
+			// A local save made while an upload runs is uploaded by the next sync.
+			SaveHighScore(322);
+			argo.SyncDataWithArgo();
+			Play.Until(() => argo.CurrentConnectionState == State.SAVING_TO_ARGO, 10, "the upload");
+			SaveHighScore(323);
+			Play.Until(() => argo.CurrentConnectionState == State.USER_SYNCED, 10, "the upload");
+			Sync(argo);
+			Assert.Equal(323, Fetch(sdk).gameData.m_userProfileData.m_highScore);
 
 			// Clean, newer cloud save (another device): applied, listeners told; the user parts come back as sent.
 			UserV3 other = Fetch(sdk);
@@ -250,9 +263,9 @@ namespace Game.Tests
 			example.m_loginWithFacebook = Arg != null;
 			example.m_accessToken = Arg;
 
-			Play.Until(() => Play.Logs.Has("Log: {\"entries\":["), 10, "the friends scores");
+			Play.Until(() => Play.Logs.Has("Log: {\"serverTime\":\"\",\"entries\":["), 10, "the friends scores");
 			string scores;
-			lock (Play.Logs.Lines) scores = Play.Logs.Lines.First(l => l.StartsWith("Log: {\"entries\":["));
+			lock (Play.Logs.Lines) scores = Play.Logs.Lines.First(l => l.StartsWith("Log: {\"serverTime\":\"\",\"entries\":["));
 			Assert.True(Play.Logs.Has("Platform ready with status : UP_TO_DATE"));
 			Assert.Contains("\"name\":\"Mia\"", scores);
 			Assert.DoesNotContain("\"name\":\"Leo\"", scores);

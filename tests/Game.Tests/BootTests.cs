@@ -133,6 +133,9 @@ namespace Game.Tests
 
 			Assert.True(Play.Logs.Has("GameConfigManager timed out after 10s, forcing finish"));
 			Assert.Equal(ArgoManager.ConnectionState.AWAITING_CONNECTION, ArgoManager.Instance.CurrentConnectionState);
+			// A sync asked for before the first cloud save waits for the connection.
+			ArgoManager.TrySyncDataWithArgo();
+			Assert.Equal(ArgoManager.ConnectionState.AWAITING_CONNECTION, ArgoManager.Instance.CurrentConnectionState);
 			Assert.Equal(RemoteConfigManager.ConfigState.NEVER, RemoteConfigManager.Instance.GetConfigState());
 			string items = null;
 			Assert.True(RemoteConfigManager.Instance.TryGetConfigValue(m_itemsConfig, ref items));

@@ -126,6 +126,7 @@ namespace PriraRen.Skeleton.Argo
         public List<QueuedReceiptValidation> m_queuedReceiptValidations;
         [SerializeField] private bool m_editorForceUpdate;
         private bool m_invalidVersion;
+        private bool m_dataSavedDuringUpload;
 
         /// <summary>
         /// If a conflict is already waiting, the new callback runs at once as well as being kept
@@ -450,6 +451,7 @@ namespace PriraRen.Skeleton.Argo
         private void SaveUserDataArgo()
         {
             CurrentConnectionState = ConnectionState.SAVING_TO_ARGO;
+            m_dataSavedDuringUpload = false;
 
             // A fresh object is filled from local data so nothing from a previous upload carries
             // over.
@@ -482,7 +484,7 @@ namespace PriraRen.Skeleton.Argo
             }
 
             // Until the first cloud save succeeds every sync uploads local data with no conflict
-            // check.
+            // check, once connected and while no upload is running.
             if (m_argoManagerStateDataFactory.Data.m_initialSaveComplete)
             {
                 // Sync is ignored while a fetch or save is under way, while a conflict waits for
@@ -493,7 +495,9 @@ namespace PriraRen.Skeleton.Argo
                     CurrentConnectionState = ConnectionState.FETCH_USER_DATA;
                 }
             }
-            else
+            else if (CurrentConnectionState != ConnectionState.AWAITING_CONNECTION
+                && CurrentConnectionState != ConnectionState.CONNECTION_FAILED
+                && CurrentConnectionState != ConnectionState.SAVING_TO_ARGO)
             {
                 SaveUserDataArgo();
             }
@@ -533,6 +537,11 @@ namespace PriraRen.Skeleton.Argo
             }
 
             FinishedSync();
+            // A local save made while this upload ran is not in it, so it stays to upload.
+            if (m_dataSavedDuringUpload)
+            {
+                SetDataDirty();
+            }
 
             CurrentConnectionState = ConnectionState.USER_SYNCED;
         }
@@ -668,6 +677,7 @@ namespace PriraRen.Skeleton.Argo
         private void SetDataDirty()
         {
             m_argoManagerStateDataFactory.Data.m_dataDirty = true;
+            m_dataSavedDuringUpload = true;
             SaveState();
         }
 

@@ -8,7 +8,7 @@ namespace Normeno.SDK.Argo.Models
     {
         // Members
 
-        private string serverTime;
+        [SerializeField] private string serverTime;
 
         // Properties
 

@@ -28,12 +28,12 @@ namespace Normeno.SDK.Argo.Models
         /// <summary>
         /// The start date the reward is active.
         /// </summary>
-        public DateTime startDate;
+        public string startDate;
 
         /// <summary>
         /// Expiry date of the reward.
         /// </summary>
-        public DateTime endDate;
+        public string endDate;
 
         /// <summary>
         /// Reward items which include in-game currency and other items of value.

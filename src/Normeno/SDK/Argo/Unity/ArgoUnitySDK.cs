@@ -41,6 +41,7 @@ namespace Normeno.SDK.Argo.Unity
         public APIStatus m_apiStatus {get; private set;}
         public Action OnGameExit = null;
         private bool isPlatformReady                    = false;
+        private Coroutine waitForPlatform               = null;
 
         public enum APIStatus
         {
@@ -98,7 +99,7 @@ namespace Normeno.SDK.Argo.Unity
            
             Logger.Log("ArgoUnitySDK (GetConfigUrlForVersion)", 
                 String.Format("Request config url from : {0}", l_url), Logger.LogLevel.VERBOSE);
-            UnityWebRequest request = UnityWebRequest.Get(l_url);
+            using UnityWebRequest request = UnityWebRequest.Get(l_url);
                 yield return request.Send();
             //Handle errors here:
             if(request.isNetworkError)
@@ -239,7 +240,7 @@ namespace Normeno.SDK.Argo.Unity
             }
 
             Logger.Log("ArgoUnitySDK (RequestFileFromS3)", String.Format("S3 request to url: {0}/{1}", m_config.cdnBaseUrl, fileName), Logger.LogLevel.VERBOSE);
-            UnityWebRequest www = UnityWebRequest.Get(String.Format("{0}/{1}", m_config.cdnBaseUrl, fileName));
+            using UnityWebRequest www = UnityWebRequest.Get(String.Format("{0}/{1}", m_config.cdnBaseUrl, fileName));
             yield return www.Send();
 
             // Network errors pass the error text to onFailure. HTTP errors instead pass the
@@ -291,6 +292,7 @@ namespace Normeno.SDK.Argo.Unity
             Logger.Log("ArgoUnitySDK (Init)", String.Format("Wipe Cognito Cache: {0}", wipeCognitoCache.ToString()), Logger.LogLevel.VERBOSE);
             // Reset on every Init. It only becomes INITIALISED when a 2xx config response arrives.
             CurrentState            = State.UNINITIALISED;
+            isPlatformReady         = false;
             
             String stage = String.Empty;
 
@@ -306,8 +308,11 @@ namespace Normeno.SDK.Argo.Unity
             StartCoroutine(RequestConfigForVersion(Application.version, stage));
             // Runs beside the config request and waits for OnPlatformReady. The coroutine polls
             // each frame, so OnInitComplete is invoked on the Unity main thread wherever the ready
-            // event was raised.
-            StartCoroutine(WaitForMainThread());
+            // event was raised. A wait left by an earlier Init is stopped, so OnInitComplete is
+            // raised once.
+            if (waitForPlatform != null)
+                StopCoroutine(waitForPlatform);
+            waitForPlatform = StartCoroutine(WaitForMainThread());
         }
 
         /// <summary>
