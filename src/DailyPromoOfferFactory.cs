@@ -13,11 +13,12 @@ public static class DailyPromoOfferFactory {
         if (IsNewDay()) {
             CatSkinType randomSkinType = randomCatpicker.GetRandomAvailableCatSkinType();
             
-            // When no tier is left, the disabled flag is set on the stored offer, which is then
-            // saved as is.
+            // When no tier is left, the disabled flag and today's day are set on the stored offer,
+            // which is then saved.
             if (HasAllSkins(randomSkinType)) {
                 Debug.Log("Daily Deal : No Skins avaiable, disabling..");
                 GameManager.Instance.UserDataManager.UserData.m_currentDailyCatOffer.m_disabled = true;
+                GameManager.Instance.UserDataManager.UserData.m_currentDailyCatOffer.m_offerDayOfWeek = (int)DateTime.Today.DayOfWeek;
             } else {
                 newCatOffer = GetNewDailyOffer(randomSkinType, randomCatpicker);                
             } 

@@ -123,6 +123,9 @@ public class FacebookLoginButton : MonoBehaviour
 
     void AddListeners()
     {
+        // Removed first so Setup, run from both OnEnable and Start, and each failed login leave
+        // one subscription each.
+        RemoveListeners();
         FacebookManager.OnLoginSuccess += OnLoginSuccess;
         FacebookManager.OnLogoutSuccess += OnLogoutSuccess;
         FacebookManager.OnLoginFail += OnLoginFail;

@@ -41,8 +41,7 @@ public class SaveConflictPanel : PanelBase
         GameData localGameData = (GameData)a_data[0];
         GameData cloudGameData = (GameData)a_data[1];
 
-        // The local side is stamped with the current time, not with when that save was written.
-        m_localSave.Init(localGameData, DateTime.Now.ToString(), OnResolveToLocalDataSelected, m_localisationLookUp);
+        m_localSave.Init(localGameData, ArgoManager.Instance.LastLocalDataSavedToArgoTime.ToString(), OnResolveToLocalDataSelected, m_localisationLookUp);
         m_cloudSave.Init(cloudGameData, ArgoManager.Instance.LastCloudDataSaveTime.ToString(), OnResolveToCloudDataSelected, m_localisationLookUp);
 
     }

@@ -204,6 +204,7 @@ namespace Game.Tests
 		public static void Conflict()
 		{
 			ArgoManager argo = Boot();
+			System.Threading.Thread.Sleep(1000);
 			ArgoUnitySDK sdk = argo.GetComponent<ArgoUnitySDK>();
 			GameObject panel = UnityEngine.Object.FindObjectOfType<UIManager>().GetComponentInChildren<SaveConflictPanel>(true).gameObject;
 			GameItemsConfig items = GameManager.Instance.GameItemConfig;
@@ -221,6 +222,9 @@ namespace Game.Tests
 
 			Assert.Equal(State.USER_SYNC_REQUIRED, argo.CurrentConnectionState);
 			Assert.True(panel.activeInHierarchy);
+			// Each side shows when it was last saved: the local one at its last upload.
+			Assert.Equal(new[] { argo.LastLocalDataSavedToArgoTime.ToString(), argo.LastCloudDataSaveTime.ToString() },
+				new[] { "LocalSave", "CloudSave" }.Select(side => Play.Find(Play.Find(panel.transform, side), "Timestamp").GetComponent<TextMeshProUGUI>().text));
 			Assert.Equal(new[] { "High score 999", "Butterflies 500", "Legendary treats 0", "Rare treats 0", "Common treats 0", "Skins 0", "Trails 0", "Lives 5" }, Rows(panel, "LocalSave"));
 			Assert.Equal(new[] { "High score 888", "Butterflies 600", "Legendary treats 0", "Rare treats 0", "Common treats 0", "Skins 0", "Trails 0", "Lives 10" }, Rows(panel, "CloudSave"));
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Facebook.Unity;
 using Normeno.SDK.Argo;
 using PriraRen.Skeleton.Argo;
@@ -72,10 +73,15 @@ namespace Game.Tests
 			Click(root, "FacebookLoginButton");
 			Close(root, "Something went wrong");
 			Assert.Empty(argoEvents);
+			// Shown through its enable, start and each failure, the button holds one subscription; hidden, none.
+			Func<int> handlers = () => ((Delegate)typeof(FacebookManager).GetField("OnLoginFail", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+				?.GetInvocationList().Count(d => d.Target is FacebookLoginButton) ?? 0;
+			Assert.Equal(1, handlers());
 
 			Click(root, "Log in with Facebook");
 			Close(root, "Logged in");
 			Assert.False(FacebookButton(root).gameObject.activeSelf);
+			Assert.Equal(0, handlers());
 			Play.Until(() => argoEvents.Count == 1, 5, "the link");
 			Assert.Equal(new[] { "facebook" }, argoEvents);
 			Assert.True(Play.Logs.Has("Analytics.CustomEvent: login {sign_up_method=facebook}"));

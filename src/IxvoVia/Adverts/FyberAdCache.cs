@@ -217,6 +217,8 @@ namespace IxvoVia.Adverts
                 // Strictly greater than, so an ad exactly five minutes old still counts as valid.
                 if (segmentationWindow > m_fyberReservationWindowDuration)
                 {
+                    // A dropped banner is destroyed, as nothing else holds it.
+                    (a_adDictionary[a_tag].Ad as FyberPlugin.BannerAd)?.Destroy();
                     a_adDictionary.Remove(a_tag);
                 }
                 else

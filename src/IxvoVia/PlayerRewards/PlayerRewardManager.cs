@@ -186,7 +186,8 @@ namespace IxvoVia.PlayerRewards
         }
 
         public void OnArgoGetRewardsResponse_Failed(HTTPResponse a_response)
-        {                                  
+        {
+            Debug.LogError("PlayerRewardManager - GetRewards: failed with status " + a_response.statusCode);
         }
 
         private void ClaimReward(PlayerReward a_argoRewardItem)

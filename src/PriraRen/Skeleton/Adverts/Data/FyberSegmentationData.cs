@@ -178,10 +178,9 @@ namespace PriraRen.Skeleton.Adverts.Data
                 result += "\n--- Custom Segmentation Values ---";
                 for (int i = 0; i < a_customSegmentationValueKeys.Length; i++)
                 {
-                    // Each listed key is expected to have a value; this calls ToString on the
-                    // result without a null check.
+                    // A key with no value shows an empty value.
                     result += "\nKey: " + a_customSegmentationValueKeys[i].ToString() + 
-                        " Value: " + FyberPlugin.User.GetCustomValue(a_customSegmentationValueKeys[i]).ToString();
+                        " Value: " + FyberPlugin.User.GetCustomValue(a_customSegmentationValueKeys[i]);
                 }
             }
 
