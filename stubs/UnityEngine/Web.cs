@@ -42,12 +42,12 @@ namespace UnityEngine.Networking
 		static readonly HttpClient s_client = new HttpClient(new SocketsHttpHandler { UseCookies = false, UseProxy = false })
 		{ Timeout = System.Threading.Timeout.InfiniteTimeSpan };
 
-		readonly string m_method;
 		readonly byte[] m_body;
 		readonly Dictionary<string, string> m_headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		Dictionary<string, string> m_responseHeaders;
 
 		public string url { get; private set; }
+		public string method { get; set; }
 		/// Seconds; 0 = no limit.
 		public int timeout { get; set; }
 		public long responseCode { get; private set; }
@@ -58,7 +58,7 @@ namespace UnityEngine.Networking
 		UnityWebRequest(string url, string method, byte[] body, string contentType)
 		{
 			this.url = url;
-			m_method = method;
+			this.method = method;
 			m_body = body;
 			if (contentType != null) m_headers["Content-Type"] = contentType;
 		}
@@ -104,7 +104,7 @@ namespace UnityEngine.Networking
 			string host = target.IsDefaultPort ? target.Host : target.Host + ":" + target.Port;
 			string mapped = EngineHost.MapHost(target.Host);
 			Uri sendTo = mapped == null ? target : new Uri(mapped.TrimEnd('/') + target.PathAndQuery);
-			using var req = new HttpRequestMessage(new HttpMethod(m_method), sendTo);
+			using var req = new HttpRequestMessage(new HttpMethod(method), sendTo);
 			if (mapped != null) req.Headers.Host = host;
 			if (m_body != null) req.Content = new ByteArrayContent(m_body);
 			foreach (var h in m_headers)

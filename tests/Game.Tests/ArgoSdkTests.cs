@@ -123,10 +123,16 @@ namespace Game.Tests
 			Drive(handler.Request("/prod/user/nobody", AWSAPIHandler.Method.GET, "", null, b => body = null, f => failure = f));
 			Assert.Equal(403, failure.statusCode);
 			Assert.Contains("unknown auth token", failure.body);
+			// A DELETE with a body is sent (the backend has no DELETE route); a PUT without one fails with no response.
+			Drive(handler.Request("/prod/user/nobody", AWSAPIHandler.Method.DELETE, "", "{}", b => body = null, f => failure = f));
+			Assert.Equal(405, failure.statusCode);
+			Drive(handler.Request("/prod/user/nobody", AWSAPIHandler.Method.PUT, "", null, b => body = null, f => failure = f));
+			Assert.Equal(-1, failure.statusCode);
 			EngineHost.Internet = false;
 			Drive(handler.Request("/prod/register", AWSAPIHandler.Method.GET, "", null, b => body = null, f => failure = f));
 			Assert.Equal(-1, failure.statusCode);
 			Assert.False(string.IsNullOrEmpty(failure.unityError));
+			Assert.Contains("statusCode: -1", failure.ToString());
 			Assert.NotNull(body);
 		}
 

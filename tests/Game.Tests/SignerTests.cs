@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Amazon.Runtime;
 using Xunit;
 using ZALVOTEC.Amazon;
@@ -31,6 +32,30 @@ namespace Game.Tests
 
 			Assert.EndsWith("Signature=" + a_signature, authorization);
 			Assert.Contains(a_body == null ? "SignedHeaders=host;x-amz-date;x-amz-security-token," : "SignedHeaders=content-length;content-type;host;x-amz-date;x-amz-security-token,", authorization);
+		}
+
+		// A GMT Date header read under a culture with another calendar, a lowercase host with a port, a null body.
+		[Fact]
+		public void SignsFromTheDateHeaderUnderAnyCulture()
+		{
+			new AWSAPIHandler("abc123.execute-api.us-east-1.amazonaws.com", "us-east-1", new ImmutableCredentials("AKIDEXAMPLE", "secret", "TOKEN123"));
+			Dictionary<string, object> request = new Dictionary<string, object>
+			{
+				{ "path", "/prod/x" }, { "method", "GET" }, { "port", 443 }, { "body", null },
+				{ "headers", new Dictionary<string, string> { { "Date", "Sun, 30 Aug 2015 12:36:00 GMT" }, { "host", "abc123.execute-api.us-east-1.amazonaws.com" } } }
+			};
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+			try
+			{
+				Dictionary<string, object> signed = new AWSSigner(request, new Dictionary<string, string> { { "accessKeyId", "AKIDEXAMPLE" }, { "secretAccessKey", "secret" } }).sign();
+				Assert.Equal("20150830T123600Z", ((Dictionary<string, string>)signed["headers"])["X-Amz-Date"]);
+				Assert.Equal("abc123.execute-api.us-east-1.amazonaws.com:443", signed["hostname"]);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 	}
 }

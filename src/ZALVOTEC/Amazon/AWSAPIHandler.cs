@@ -70,6 +70,13 @@ namespace ZALVOTEC.Amazon
                 case Method.PUT:
                 case Method.DELETE:
                     UnityWebRequest www = GetRequest(path, method, body);
+                    // A PUT or DELETE without a body gets no request: it fails as a request that
+                    // got no response.
+                    if (www == null)
+                    {
+                        Resolve(onSuccess, onFailure, null, string.Format("Body cannot be null for {0} request.", method));
+                        yield break;
+                    }
                     if (authToken != null)
                         www.SetRequestHeader("authToken", authToken);
 
@@ -82,10 +89,12 @@ namespace ZALVOTEC.Amazon
                     if (www.isNetworkError)
                     {
                         Resolve(onSuccess, onFailure, null, www.error);
+                        www.Dispose();
                         yield break;
                     }
 
                     Resolve(onSuccess, onFailure, FormatResponse(www));
+                    www.Dispose();
                     break;
             }
         }
@@ -239,6 +248,14 @@ namespace ZALVOTEC.Amazon
                     req = UnityWebRequest.Put(endpointUrl, body);
                     // Host and Content-Length are dropped for the same reasons as in the GET and
                     // POST cases.
+                    headers.Remove("Host");
+                    headers.Remove("Content-Length");
+                    break;
+
+                case Method.DELETE:
+                    // Built as a PUT so the signed body is sent, then given its own method.
+                    req = UnityWebRequest.Put(endpointUrl, body);
+                    req.method = "DELETE";
                     headers.Remove("Host");
                     headers.Remove("Content-Length");
                     break;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
@@ -42,24 +43,23 @@ public class AWSSigner
 		if (!request.ContainsKey("method")) {
 			Logger.Error("AWSSigner (constructor)", "Request dictionary must have a specified method ['GET','POST','PUT']",
 				Logger.LogLevel.ERRORS);
-			// Returns with the request partly set up; later signing casts request["method"] and
-			// will fail.
-			return;
+			throw new ArgumentException("Request dictionary must have a specified method");
 		}
 
 		if (!headers.ContainsKey("Host") && !headers.ContainsKey("host")) {
 			headers["Host"] = AWSAPIHandler.host.Replace("http://", string.Empty).Replace("https://", string.Empty);
 		}
+		string hostHeader = headers.ContainsKey("Host") ? "Host" : "host";
 
 		// If no port specified and dict has port, set the port
 		if(request.ContainsKey("port")) {
 			// The port is appended even when the caller supplied Host, giving "host:port".
-			headers["Host"] = string.Format("{0}:{1}", headers["Host"], request["port"]);
+			headers[hostHeader] = string.Format("{0}:{1}", headers[hostHeader], request["port"]);
 		}
 
 		// If no hostname specified, get it from the header
 		if(!request.ContainsKey("hostname") && !request.ContainsKey("host")) {
-			this.request["hostname"] = headers["Host"];
+			this.request["hostname"] = headers[hostHeader];
 		};
 
 		this.request["headers"] = headers;
@@ -74,10 +74,12 @@ public class AWSSigner
 		if(request.ContainsKey("signQuery")) {
 			Dictionary<string, string> query = (Dictionary<string, string>)parsedPath["query"];
 			// The signature is added to the query after signing, so it is never part of the signed
-			// query string.
+			// query string; one from an earlier sign is taken out first.
+			query.Remove("X-Amz-Signature");
 			query["X-Amz-Signature"] = getSignature();
 		} else {
 			Dictionary<string, string> headers = (Dictionary<string, string>)request["headers"];
+			headers.Remove("Authorization");
 			headers["Authorization"] = authHeader();
 		}
 
@@ -199,7 +201,7 @@ public class AWSSigner
 		else if (headers.ContainsKey ("x-amz-content-sha256"))
 			payloadHash = headers ["x-amz-content-sha256"];
 		else 
-			payloadHash = ToHexString (CanonicalRequestHashAlgorithm.ComputeHash (request.ContainsKey ("body") ? Encoding.UTF8.GetBytes ((string)request["body"]) : Encoding.UTF8.GetBytes(string.Empty)), true);
+			payloadHash = ToHexString (CanonicalRequestHashAlgorithm.ComputeHash (request.ContainsKey ("body") && request["body"] != null ? Encoding.UTF8.GetBytes ((string)request["body"]) : Encoding.UTF8.GetBytes(string.Empty)), true);
 
 		// load query path arguments, sorted alphabetically by rfc conformant
 		if(query != null && query.Count > 0) {
@@ -388,13 +390,13 @@ public class AWSSigner
 		// if nothing set in getTimeDate(), generate
 		if(datetime == null) {
 
-			// A Date header overrides the clock; parsing uses the current culture and may throw on
-			// text it cannot read.
-			if(headers.ContainsKey("Date")) now = Convert.ToDateTime(headers["Date"]);
-			else if (headers.ContainsKey("date")) now = Convert.ToDateTime(headers["date"]);
+			// A Date header overrides the clock; it is read as UTC (a GMT date stays GMT) in the
+			// invariant culture and may throw on text it cannot read.
+			if(headers.ContainsKey("Date")) now = DateTime.Parse(headers["Date"], CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
+			else if (headers.ContainsKey("date")) now = DateTime.Parse(headers["date"], CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
 
 			// replace certain chars in a date
-			datetime = new Regex (@"[:\-]|\.\d{3}").Replace (DateTime.SpecifyKind (now, DateTimeKind.Utc).ToString("yyyy-MM-ddTHH:mm:ssZ"), "");
+			datetime = new Regex (@"[:\-]|\.\d{3}").Replace (DateTime.SpecifyKind (now, DateTimeKind.Utc).ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture), "");
 		}
 
 		return datetime;

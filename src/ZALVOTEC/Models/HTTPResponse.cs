@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace ZALVOTEC.Models {
 	/// <summary>
-	/// A plain value type; headers can be null, and ToString passes it to stringifyDict as is.
+	/// A plain value type; headers can be null, and ToString then shows them empty.
 	/// </summary>
 	public struct HTTPResponse {
 		/// <summary>
@@ -25,7 +25,7 @@ namespace ZALVOTEC.Models {
 
 		public override string ToString() {
 			// The format indices do not follow argument order; {4} is the request URL.
-			return string.Format("{{\nrequestURL: {4},\nstatusCode: {0},\n headers: {1},\n body: {2},\n errors:{3}\n}}", statusCode.ToString(), ZALVOTEC.Utils.Web.Util.stringifyDict(headers), body, unityError, requestUrl );
+			return string.Format("{{\nrequestURL: {4},\nstatusCode: {0},\n headers: {1},\n body: {2},\n errors:{3}\n}}", statusCode.ToString(), ZALVOTEC.Utils.Web.Util.stringifyDict(headers ?? new Dictionary<string, string>()), body, unityError, requestUrl );
 		}
 	}
 }
