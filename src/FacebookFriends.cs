@@ -63,8 +63,8 @@ public class FacebookFriends
 
                         // A friend without a picture object, or without data inside it, throws
                         // here and aborts the whole list.
-                        var dict2 = picture["data"] as IDictionary;
-                        var photoUrl = dict2["url"] as string;
+                        var pictureData = picture["data"] as IDictionary;
+                        var photoUrl = pictureData["url"] as string;
 
                         _friendList.Add(new FacebookFriendData(name, id, photoUrl));
                     }

@@ -52,33 +52,33 @@ public class SaveConflictDataContainer : MonoBehaviour
 
         // Each detail row's serialized SaveDataType picks which value it shows. A type with no
         // case leaves that row's text as it was.
-        foreach (SaveConflictDetailItem saveData in m_saveDetailItems)
+        foreach (SaveConflictDetailItem detailItem in m_saveDetailItems)
         {
-            switch (saveData.SaveDataType)
+            switch (detailItem.SaveDataType)
             {
                 case SaveDataType.HIGHSCORE:
-                    saveData.Init(m_userProfileData.m_highScore.ToString(), a_localisationLookUp);
+                    detailItem.Init(m_userProfileData.m_highScore.ToString(), a_localisationLookUp);
                     break;
                 case SaveDataType.BUTTERFLIES:
-                    saveData.Init(m_userItemsData.GetItemQuantity(typeof(ButterflyItem)).ToString(), a_localisationLookUp);
+                    detailItem.Init(m_userItemsData.GetItemQuantity(typeof(ButterflyItem)).ToString(), a_localisationLookUp);
                     break;
                 case SaveDataType.LEGENDARY_COINS:
-                    saveData.Init(m_userItemsData.GetItemQuantity(typeof(LegendaryCatTreatItem)).ToString(), a_localisationLookUp);
+                    detailItem.Init(m_userItemsData.GetItemQuantity(typeof(LegendaryCatTreatItem)).ToString(), a_localisationLookUp);
                     break;
                 case SaveDataType.RARE_COINS:
-                    saveData.Init(m_userItemsData.GetItemQuantity(typeof(RareCatTreatItem)).ToString(), a_localisationLookUp);
+                    detailItem.Init(m_userItemsData.GetItemQuantity(typeof(RareCatTreatItem)).ToString(), a_localisationLookUp);
                     break;
                 case SaveDataType.COMMON_COINS:
-                    saveData.Init(m_userItemsData.GetItemQuantity(typeof(CommonCatTreatItem)).ToString(), a_localisationLookUp);
+                    detailItem.Init(m_userItemsData.GetItemQuantity(typeof(CommonCatTreatItem)).ToString(), a_localisationLookUp);
                     break;
                 case SaveDataType.SKINS:
-                    saveData.Init(m_userItemsData.GetNumItemOwned(typeof(CharacterSkinItem)).ToString(), a_localisationLookUp);
+                    detailItem.Init(m_userItemsData.GetNumItemOwned(typeof(CharacterSkinItem)).ToString(), a_localisationLookUp);
                     break;
                 case SaveDataType.TRAILS:
-                    saveData.Init(m_userItemsData.GetNumItemOwned(typeof(CharacterTrailItem)).ToString(), a_localisationLookUp);
+                    detailItem.Init(m_userItemsData.GetNumItemOwned(typeof(CharacterTrailItem)).ToString(), a_localisationLookUp);
                     break;
                 case SaveDataType.LIVES:
-                    saveData.Init(m_userItemsData.GetItemQuantity(typeof(LivesItem)).ToString(), a_localisationLookUp);
+                    detailItem.Init(m_userItemsData.GetItemQuantity(typeof(LivesItem)).ToString(), a_localisationLookUp);
                     break;
                 // Gems have no value to show, so a GEMS row keeps whatever text it had before.
                 case SaveDataType.GEMS:

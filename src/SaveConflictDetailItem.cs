@@ -30,10 +30,10 @@ public class SaveConflictDetailItem : MonoBehaviour
     public void Init(string a_quantity, List<LocalizedTermSaveType> a_localisationLookUp)
     {
         m_quantity.text = a_quantity;
-        LocalizedTermSaveType saveDataType = a_localisationLookUp.FirstOrDefault(entry => entry.m_saveDataType == m_saveDataType);
-        if (saveDataType != null)
+        LocalizedTermSaveType matchingTerm = a_localisationLookUp.FirstOrDefault(entry => entry.m_saveDataType == m_saveDataType);
+        if (matchingTerm != null)
         {
-            m_name.text = saveDataType.m_localisedTerm;
+            m_name.text = matchingTerm.m_localisedTerm;
         }
         else
         {

@@ -213,9 +213,9 @@ namespace IxvoVia.Adverts
                     currentTime = currentTime.Add(a_knownShowAdTimeOffset.Value);
                 }
 
-                TimeSpan segmentationWindow = currentTime - a_adDictionary[a_tag].TimeCached;
+                TimeSpan timeSinceCached = currentTime - a_adDictionary[a_tag].TimeCached;
                 // Strictly greater than, so an ad exactly five minutes old still counts as valid.
-                if (segmentationWindow > m_fyberReservationWindowDuration)
+                if (timeSinceCached > m_fyberReservationWindowDuration)
                 {
                     // A dropped banner is destroyed, as nothing else holds it.
                     (a_adDictionary[a_tag].Ad as FyberPlugin.BannerAd)?.Destroy();

@@ -46,7 +46,7 @@ namespace Normeno.SDK.Argo {
 				if (!Directory.Exists (GetPath ()))
 					Directory.CreateDirectory (GetPath ());
 				// The lambda checks whether the file name includes FILE_NAME.
-				return Array.Exists<string>(Directory.GetFiles (GetPath ()), (a_t) => a_t.IndexOf(FILE_NAME, StringComparison.Ordinal) != -1);
+				return Array.Exists<string>(Directory.GetFiles (GetPath ()), (a_filePath) => a_filePath.IndexOf(FILE_NAME, StringComparison.Ordinal) != -1);
 			}
 		}
 
