@@ -31,13 +31,11 @@ public static class DailyPromoOfferFactory {
     } 
 
     private static DailyCatOfferDetails GetNewDailyOffer(CatSkinType skinType, RandomCatPicker randomCatPicker) {
-        DailyCatOfferDetails newCatOffer = new DailyCatOfferDetails{
+        return new DailyCatOfferDetails{
             m_catType = (int)skinType,
             m_offerDayOfWeek = (int)DateTime.Today.DayOfWeek,            
             m_catID = randomCatPicker.GetRandomCatOfSkinType(skinType).ID
         };
-        
-        return newCatOffer;
     }
 
     public static DailyCatPromoOffer GetPromoOffer(CatSkinType skinType) {        

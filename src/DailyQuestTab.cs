@@ -116,7 +116,7 @@ public class DailyQuestTab : TabsBase
 
         // The free gift comes from the configured free present item, which is looked up as a gacha
         // roll item.
-        GatchaRollItem presentItem = m_uiManager.GameItemsConfig.GetItem<GatchaRollItem>(((CalvoLorGameConfigManager)(object)m_uiManager.GCGameConfigManagerBase).GameConfigData.m_freePresentItem.m_itemID);
+        GatchaRollItem presentItem = m_uiManager.GameItemsConfig.GetItem<GatchaRollItem>(((CalvoLorGameConfigManager)m_uiManager.GCGameConfigManagerBase).GameConfigData.m_freePresentItem.m_itemID);
 
         // The tab reopens only from the gacha callback, after the roll has finished.
         GameManager.Instance.GatchaManager.TryTriggerGatcha(presentItem, () =>

@@ -110,12 +110,10 @@ namespace IxvoVia.Adverts.Provider
                 case AdvertTypeEnum.OFFER_WALL:
                     // These settings are read when the request is made, so later changes only
                     // affect later requests.
-                    bool isAd = AdvertManager.Instance.IsOfferWallAutoClosed;
-                    OfferWallRequester.Create().WithPlacementId(placementId).WithCallback(callback).CloseOnRedirect(isAd).Request();
+                    OfferWallRequester.Create().WithPlacementId(placementId).WithCallback(callback).CloseOnRedirect(AdvertManager.Instance.IsOfferWallAutoClosed).Request();
                     break;
                 case AdvertTypeEnum.REWARDED_VIDEO:
-                    bool isComplete = AdvertManager.Instance.IsUserNotifiedOnVideoComplete;
-                    RewardedVideoRequester.Create().NotifyUserOnCompletion(isComplete).WithPlacementId(placementId).WithCallback(callback).Request();
+                    RewardedVideoRequester.Create().NotifyUserOnCompletion(AdvertManager.Instance.IsUserNotifiedOnVideoComplete).WithPlacementId(placementId).WithCallback(callback).Request();
                     break;
             }
         }
@@ -130,19 +128,18 @@ namespace IxvoVia.Adverts.Provider
                 return;
             }
 
-            AdvertTypeEnum advertType = a_abstractAdvertRequest.CurrentAdvertZoneConfig.m_advertType;
-            switch (advertType)
+            switch (a_abstractAdvertRequest.CurrentAdvertZoneConfig.m_advertType)
             {
                 case AdvertTypeEnum.BANNER:
-                    PriraRen.Skeleton.Adverts.Provider.FyberBannerCallback bannerAdvert = new PriraRen.Skeleton.Adverts.Provider.FyberBannerCallback(a_abstractAdvertRequest);
+                    PriraRen.Skeleton.Adverts.Provider.FyberBannerCallback bannerCallback = new PriraRen.Skeleton.Adverts.Provider.FyberBannerCallback(a_abstractAdvertRequest);
                     BannerAd loadedBanner = loadedAd as BannerAd;
                     if(AdvertManager.Instance.IsBannerPlacedAtBottom)
                     {
-                        loadedBanner.DisplayAtBottom().WithBannerAdCallback(bannerAdvert).Start();
+                        loadedBanner.DisplayAtBottom().WithBannerAdCallback(bannerCallback).Start();
                     }
                     else
                     {
-                        loadedBanner.DisplayAtTop().WithBannerAdCallback(bannerAdvert).Start();
+                        loadedBanner.DisplayAtTop().WithBannerAdCallback(bannerCallback).Start();
                     }
                     // The shown banner is kept so HideAd can hide it and the next banner load can
                     // destroy it.

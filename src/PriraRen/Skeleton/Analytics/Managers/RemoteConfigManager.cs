@@ -270,15 +270,12 @@ namespace PriraRen.Skeleton.Analytics.Managers
         /// </summary>
         NetworkManager.NetworkManagerTask GrabRemoteConfigTask()
         {
-            System.Action requiredAction = () => { GrabRemoteConfig(); };
-            NetworkManager.NetworkManagerTask checkOfflineMessageTask = new NetworkManager.NetworkManagerTask
+            return new NetworkManager.NetworkManagerTask
             {
-                m_requiredAction = requiredAction,
+                m_requiredAction = () => { GrabRemoteConfig(); },
                 m_taskName = "GrabRemoteConfig",
                 m_timeDelayBeforeTrigger = 30f,
             };
-
-            return checkOfflineMessageTask;
         }
     }
 }
