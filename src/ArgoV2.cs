@@ -117,9 +117,8 @@ public class ArgoV2 : MonoBehaviour
 
     private void OnErrorResponse(int errorCode, Action callback)
     {
-        // -1 is the status code this example treats as a connection failure, as opposed to an HTTP
-        // error.
-        if (errorCode == -1)
+        // A connection failure has its own status code, as opposed to an HTTP error.
+        if (errorCode == (int)ZALVOTEC.Amazon.AWSAPIHandler.ErrorResponses.ConnectionFailure)
         {
             Debug.Log("Connection failed");
         }

@@ -101,8 +101,8 @@ namespace ZALVOTEC.Amazon
 
         private void Resolve( System.Action<string> onSuccess = null, System.Action<HTTPResponse> onFailure = null, HTTPResponse? _response = null, string networkError = null)
         {
-            // A null response means a network error. The statusCode of -1 matches
-            // ErrorResponses.ConnectionFailure, so callers can tell it apart from HTTP codes.
+            // A null response means a network error. Its statusCode is
+            // ErrorResponses.ConnectionFailure (-1), so callers can tell it apart from HTTP codes.
             if (_response == null)
             {
                 if (onFailure != null)
@@ -112,7 +112,7 @@ namespace ZALVOTEC.Amazon
                     {
                         body = networkError,
                         unityError = networkError,
-                        statusCode = -1
+                        statusCode = (int)ErrorResponses.ConnectionFailure
                     });
                 }
                 return;

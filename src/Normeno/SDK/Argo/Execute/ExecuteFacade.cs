@@ -6,6 +6,7 @@ using Normeno.SDK.Argo;
 using Normeno.SDK.Argo.Models;
 using Normeno.SDK.Argo.Unity;
 using UnityEngine;
+using ZALVOTEC.Amazon;
 using ZALVOTEC.Utils.Debugging;
 using ZALVOTEC.Models;
 using Logger = ZALVOTEC.Utils.Debugging.Logger;
@@ -304,7 +305,7 @@ namespace Normeno.SDK.Argo.Execute
                     {
                         // A 409 goes only to onConflict. It skips onFailure and the error log, so
                         // a caller that passes no onConflict never hears about the conflict.
-                        if (errorResponse.statusCode == 409) // Conflict - account/facebook etc already exists
+                        if (errorResponse.statusCode == (int)AWSAPIHandler.ErrorResponses.ProviderLoginConflict) // Conflict - account/facebook etc already exists
                         {
                             if (onConflict != null)
                                 onConflict();
@@ -314,7 +315,7 @@ namespace Normeno.SDK.Argo.Execute
                         // A 401 is also handled silently apart from onTokenError. Because of the
                         // early return, the generic failure path below only sees the remaining
                         // status codes.
-                        if (errorResponse.statusCode == 401) // Unauthorized - provider token rejected
+                        if (errorResponse.statusCode == (int)AWSAPIHandler.ErrorResponses.ProviderTokenError) // Unauthorized - provider token rejected
                         {
                             if (onTokenError != null)
                                 onTokenError();
@@ -483,7 +484,7 @@ namespace Normeno.SDK.Argo.Execute
                 Logger.Warning("ExecuteFacade(FormatSaveUserDataBodyStr)", 
                                     "UserV3 Facebook is null. It seems there is a problem with your model.", Logger.LogLevel.ERRORS);
             }
-            var body_str = new UserResponseV3()
+            var body = new UserResponseV3()
             {
 
                 userId = user.UserId,
@@ -501,15 +502,15 @@ namespace Normeno.SDK.Argo.Execute
             // their defaults in the body.
             if (user.userData != null)
             {
-                body_str.language = user.userData.language;
-                body_str.country = user.userData.country;
+                body.language = user.userData.language;
+                body.country = user.userData.country;
             }
             if (user.gameData != null)
             {
-                body_str.game = user.gameData;
+                body.game = user.gameData;
             }
 
-            return body_str.ToString();
+            return body.ToString();
         }
 
         public IEnumerator SaveUserData(UserV3 user, DeviceModel deviceData = null,
