@@ -18,7 +18,7 @@ namespace Game.Tests
 	[Collection("Argo")]
 	public class ArgoSdkTests
 	{
-		// Job 20: the public calls on the game scene's ArgoManager / ArgoUnitySDK.
+		// The public calls on the game scene's ArgoManager / ArgoUnitySDK.
 		[Fact]
 		public void ArgoManagerPublicCallsReachTheBackend() { ArgoTests.Run(typeof(ArgoSdkTests), nameof(PublicCalls)); }
 
@@ -72,7 +72,7 @@ namespace Game.Tests
 			Assert.Equal("", ArgoTests.Fetch(sdk).FacebookId);
 		}
 
-		// Rule: the login status follows the login response (same token, 409, 401, another player's token); reset registers anew.
+		// The login status follows the login response (same token, 409, 401, another player's token); reset registers anew.
 		[Fact]
 		public void LoginStatusFollowsTheLoginResponse() { ArgoTests.Run(typeof(ArgoSdkTests), nameof(LoginStatuses)); }
 
@@ -106,7 +106,7 @@ namespace Game.Tests
 
 		static string CachedToken() { return File.ReadAllText(Path.Combine(Application.persistentDataPath, "Argo", "argo.cache")).Trim(); }
 
-		// Job 21: 200 -> success with the body; another code -> failure with it; a network error -> failure with -1.
+		// 200 -> success with the body; another code -> failure with it; a network error -> failure with -1.
 		[Fact]
 		public void ApiHandlerResolvesEachOutcome() { ArgoTests.Run(typeof(ArgoSdkTests), nameof(HandlerOutcomes)); }
 
@@ -143,7 +143,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Rule: the token cache survives a new instance (a restart) and a wipe empties it on disk.
+		// The token cache survives a new instance (a restart) and a wipe empties it on disk.
 		[Fact]
 		public void ArgoCacheRoundTripsAndWipes() { ArgoTests.Run(typeof(ArgoSdkTests), nameof(CacheRoundTrip)); }
 

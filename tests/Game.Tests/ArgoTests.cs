@@ -69,7 +69,7 @@ namespace Game.Tests
 			Profile.Save(true);
 		}
 
-		// Job 4: a current version connects (UP_TO_DATE), a new player registers, a returning one keeps its token.
+		// A current version connects (UP_TO_DATE), a new player registers, a returning one keeps its token.
 		[Fact]
 		public void NewPlayerRegistersAndReturningPlayerKeepsItsToken()
 		{
@@ -93,7 +93,7 @@ namespace Game.Tests
 			AppContext.SetData(UserKey, argo.GetUserID());
 		}
 
-		// Job 4: 207 -> soft update and boot goes on; 426 and 404 -> the force-update pop-up; 404 holds boot.
+		// 207 -> soft update and boot goes on; 426 and 404 -> the force-update pop-up; 404 holds boot.
 		[Theory]
 		[InlineData("0.9.0")]
 		[InlineData("0.8.0")]
@@ -124,7 +124,7 @@ namespace Game.Tests
 				Assert.False(ArgoManager.Instance.IsBootFinished);
 		}
 
-		// Job 4: an upgrading player's old-pool identity is migrated before the auth init, with no new registration.
+		// An upgrading player's old-pool identity is migrated before the auth init, with no new registration.
 		[Fact]
 		public void OldPoolIdentityIsMigratedBeforeAuthInit() { Run(typeof(ArgoTests), nameof(MigrateOldIdentity)); }
 
@@ -148,7 +148,7 @@ namespace Game.Tests
 			Assert.Equal(1234, Fetch(ArgoManager.Instance.GetComponent<ArgoUnitySDK>()).gameData.m_userProfileData.m_highScore);
 		}
 
-		// Job 5: the first sync uploads the local data (the analytics part has no fields to compare); then each SyncData branch without a conflict.
+		// The first sync uploads the local data (the analytics part has no fields to compare); then each SyncData branch without a conflict.
 		[Fact]
 		public void CloudSaveUploadsAndFollowsTheCloud() { Run(typeof(ArgoTests), nameof(CloudSave)); }
 
@@ -197,7 +197,7 @@ namespace Game.Tests
 			Assert.Equal("GB", Fetch(sdk).userData.country);
 		}
 
-		// Job 5: dirty data and a newer cloud save -> SAVE_CONFLICT with both sides; local uploads, cloud applies.
+		// Dirty data and a newer cloud save -> SAVE_CONFLICT with both sides; local uploads, cloud applies.
 		[Fact]
 		public void ConflictShowsBothSavesAndResolves() { Run(typeof(ArgoTests), nameof(Conflict)); }
 
@@ -252,7 +252,7 @@ namespace Game.Tests
 				Play.Find(r, "Name").GetComponent<TextMeshProUGUI>().text + " " + Play.Find(r, "Quantity").GetComponent<TextMeshProUGUI>().text).ToArray();
 		}
 
-		// Job 19: the Argo example inits, loads the leaderboard configs and prints the first board's friends scores;
+		// The Argo example inits, loads the leaderboard configs and prints the first board's friends scores;
 		// with its flag set it logs in with Facebook.
 		[Fact]
 		public void ArgoExamplePrintsFriendsScoresAndLogsInWithItsFlag()
