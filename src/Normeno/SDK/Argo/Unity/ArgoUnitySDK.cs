@@ -445,7 +445,7 @@ namespace Normeno.SDK.Argo.Unity
             StartCoroutine(m_platform.Execute.GetFriendsLeaderboardScores( l_leaderboardRequest, (a_jsonResponse)=>
             {
                 // The raw response is logged before parsing, and only at VERBOSE.
-                Logger.Log("ArgoUnitSDK (GetFriendsLeaderboardScores)", String.Format("raw response: {0}", a_jsonResponse), Logger.LogLevel.VERBOSE); 
+                Logger.Log("ArgoUnitySDK (GetFriendsLeaderboardScores)", String.Format("raw response: {0}", a_jsonResponse), Logger.LogLevel.VERBOSE); 
                 if( a_onSuccess != null )
                     a_onSuccess( JsonUtility.FromJson<ApiResponse<Leaderboard>>(a_jsonResponse).item );          
             }, a_onFailure ));
